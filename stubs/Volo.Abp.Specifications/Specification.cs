@@ -1,0 +1,22 @@
+// Stand-in for the package Volo.Abp.Specifications (not served here): a query rule kept as an
+// expression, so that it can be handed to Where, WhereIf and CountAsync.
+using System;
+using System.Linq.Expressions;
+
+namespace Volo.Abp.Specifications
+{
+    public interface ISpecification<T>
+    {
+        Expression<Func<T, bool>> ToExpression();
+    }
+
+    public abstract class Specification<T> : ISpecification<T>
+    {
+        public abstract Expression<Func<T, bool>> ToExpression();
+
+        public static implicit operator Expression<Func<T, bool>>(Specification<T> specification)
+        {
+            return specification.ToExpression();
+        }
+    }
+}
