@@ -7,6 +7,8 @@ using Jalrinix.DeviceManagement.DeviceMainteabces.DeviceMainteabcePlans;
 using Jalrinix.DeviceManagement.DeviceReviews;
 using Jalrinix.DeviceManagement.FaultReviewing;
 using Jalrinix.DeviceManagement.ProcessInstances;
+using Jalrinix.DeviceManagement.Products;
+using Jalrinix.DeviceManagement.ProductTemplates;
 using Jalrinix.DeviceManagement.Professions;
 using Jalrinix.DeviceManagement.RiskAssessments;
 using Jalrinix.DeviceManagement.RiskRanks;
@@ -165,6 +167,12 @@ public class DeviceManagementDbContext :
     /// 故障评估执行步骤.
     /// </summary>
     public DbSet<FaultEvaluationExecution> FaultEvaluationExecutions { get; set; }
+
+    public DbSet<ProductTemplate> ProductTemplates { get; set; }
+
+    public DbSet<ProductTree> ProductTrees { get; set; }
+
+    public DbSet<ProductTreeAsset> ProductTreeAssets { get; set; }
 
     /// <summary>
     /// The options carry the provider and connection chosen at registration, so this context never

@@ -11,7 +11,6 @@ using Jalrinix.DeviceManagement.RiskAssessments;
 using Jalrinix.DeviceManagement.RiskRanks;
 using Jalrinix.DeviceManagement.Suppliers;
 using Jalrinix.ExtendPropertyManagement.EntityFrameworkCore;
-using Jalrinix.ExtendPropertyManagement.Filters;
 using Microsoft.EntityFrameworkCore;
 using Volo.Abp.Data;
 using Volo.Abp.EntityFrameworkCore;

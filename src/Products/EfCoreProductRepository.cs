@@ -4,14 +4,12 @@ using System.Threading;
 using System.Threading.Tasks;
 using Jalrinix.DeviceManagement.EntityFrameworkCore;
 using Jalrinix.DeviceManagement.ProductTemplates;
-using Jalrinix.DeviceManagement.Sections;
 using Microsoft.EntityFrameworkCore;
 using Volo.Abp;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
 using System.Linq.Dynamic.Core;
 using Volo.Abp.Domain.Entities;
-using Volo.Abp.MultiTenancy;
 using Volo.Abp.Specifications;
 using System;
 

@@ -1,0 +1,25 @@
+using System;
+using System.Linq.Expressions;
+using Volo.Abp.Specifications;
+
+namespace Jalrinix.DeviceManagement.DeviceFailures
+{
+    /// <summary>
+    /// Matches failure loggings whose device code or failure mode code contains the text.
+    /// </summary>
+    public class FilterDeviceFailureLoggingSpecification : Specification<DeviceFailureLogging>
+    {
+        public string Filter { get; }
+
+        public FilterDeviceFailureLoggingSpecification(string filter)
+        {
+            Filter = filter;
+        }
+
+        public override Expression<Func<DeviceFailureLogging, bool>> ToExpression()
+        {
+            var filter = Filter;
+            return x => x.DeviceCode.Contains(filter) || x.FailureModeCode.Contains(filter);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Linq.Expressions;
+using Volo.Abp.Specifications;
+
+namespace Jalrinix.DeviceManagement.DeviceMainteabces
+{
+    /// <summary>
+    /// Matches work orders that are pending.
+    /// </summary>
+    public class WorkOrderIsPendingSpecification : Specification<DeviceMainteabceWorkOrder>
+    {
+        public override Expression<Func<DeviceMainteabceWorkOrder, bool>> ToExpression()
+        {
+            return x => x.State == WorkOrderState.Pending;
+        }
+    }
+}

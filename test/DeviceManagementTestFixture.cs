@@ -1,0 +1,88 @@
+using System;
+using System.Threading.Tasks;
+using Jalrinix.DeviceManagement.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.DependencyInjection;
+using Volo.Abp;
+using Volo.Abp.EntityFrameworkCore;
+using Volo.Abp.Modularity;
+using Xunit;
+
+namespace Jalrinix.DeviceManagement
+{
+    /// <summary>
+    /// The application the tests run: it depends on the module and picks PostgreSQL.
+    /// </summary>
+    [DependsOn(typeof(DeviceManagementEntityFrameworkCoreModule))]
+    public class DeviceManagementTestModule : AbpModule
+    {
+        public override void PreConfigureServices(ServiceConfigurationContext context)
+        {
+            AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+        }
+
+        public override void ConfigureServices(ServiceConfigurationContext context)
+        {
+            Configure<AbpDbContextOptions>(options => options.Configure(c => c.DbContextOptions.UseNpgsql(c.ConnectionString)));
+        }
+    }
+
+    /// <summary>
+    /// One application and one freshly created database for the whole test run.
+    /// </summary>
+    public class DeviceManagementTestFixture : IDisposable
+    {
+        public IAbpApplicationWithInternalServiceProvider Application { get; }
+
+        public DeviceManagementTestFixture()
+        {
+            Application = AbpApplicationFactory.Create<DeviceManagementTestModule>(options =>
+                options.Configuration.BasePath = AppContext.BaseDirectory);
+            Application.Initialize();
+            using var scope = Application.ServiceProvider.CreateScope();
+            var dbContext = scope.ServiceProvider.GetRequiredService<DeviceManagementDbContext>();
+            dbContext.Database.EnsureDeleted();
+            dbContext.Database.EnsureCreated();
+        }
+
+        /// <summary>
+        /// Runs the action in its own DI scope, so it gets its own DbContext, as one request would.
+        /// </summary>
+        public async Task<T> InScopeAsync<T>(Func<IServiceProvider, Task<T>> action)
+        {
+            using var scope = Application.ServiceProvider.CreateScope();
+            return await action(scope.ServiceProvider);
+        }
+
+        /// <summary>
+        /// Stores the entities through the repository, each saved at once.
+        /// </summary>
+        public Task InsertAsync<TRepository, TEntity>(params TEntity[] entities)
+            where TRepository : Volo.Abp.Domain.Repositories.IRepository<TEntity>
+            where TEntity : class, Volo.Abp.Domain.Entities.IEntity
+        {
+            return InScopeAsync(async services =>
+            {
+                var repository = services.GetRequiredService<TRepository>();
+                foreach (var entity in entities)
+                {
+                    await repository.InsertAsync(entity, autoSave: true);
+                }
+
+                return true;
+            });
+        }
+
+        public void Dispose()
+        {
+            Application.Shutdown();
+            Application.Dispose();
+        }
+    }
+
+    [CollectionDefinition(Name)]
+    public class DeviceManagementCollection : ICollectionFixture<DeviceManagementTestFixture>
+    {
+        public const string Name = "DeviceManagement";
+    }
+}
