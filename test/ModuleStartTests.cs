@@ -6,6 +6,7 @@ using Jalrinix.DeviceManagement.DeviceReviews;
 using Jalrinix.DeviceManagement.EntityFrameworkCore;
 using Jalrinix.DeviceManagement.Users;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.Domain.Repositories;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
@@ -30,7 +31,7 @@ namespace Jalrinix.DeviceManagement
             {
                 var dbContext = services.GetRequiredService<DeviceManagementDbContext>();
                 Assert.Same(dbContext, services.GetRequiredService<IDeviceManagementDbContext>());
-                Assert.Contains("device_management_tests", dbContext.Database.GetConnectionString());
+                Assert.Equal(services.GetRequiredService<IConfiguration>().GetConnectionString("Default"), dbContext.Database.GetConnectionString());
 
                 var tables = await dbContext.Database
                     .SqlQueryRaw<string>("SELECT table_name AS \"Value\" FROM information_schema.tables WHERE table_schema = 'public'")

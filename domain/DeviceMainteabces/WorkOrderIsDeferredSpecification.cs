@@ -21,12 +21,11 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
         public override Expression<Func<DeviceMainteabceWorkOrder, bool>> ToExpression()
         {
             var now = _now;
-            if (_isDeferred == false)
-            {
-                return x => !((x.FinishTime.HasValue && x.FinishTime > x.EndTime) || (!x.FinishTime.HasValue && x.EndTime < now));
-            }
-
-            return x => (x.FinishTime.HasValue && x.FinishTime > x.EndTime) || (!x.FinishTime.HasValue && x.EndTime < now);
+            Expression<Func<DeviceMainteabceWorkOrder, bool>> deferred =
+                x => (x.FinishTime.HasValue && x.FinishTime > x.EndTime) || (!x.FinishTime.HasValue && x.EndTime < now);
+            return _isDeferred == false
+                ? Expression.Lambda<Func<DeviceMainteabceWorkOrder, bool>>(Expression.Not(deferred.Body), deferred.Parameters)
+                : deferred;
         }
     }
 }
