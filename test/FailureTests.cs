@@ -129,7 +129,7 @@ namespace Jalrinix.DeviceManagement
         public async Task DeviceFaultReview_FindWithDetailsAsync_loads_rank_evaluation_and_executions()
         {
             var v = Review("", 1, new() { FaultEvaluationExecutions = { new(), new() } });
-            v.RiskRank = new RiskRank { RiskRankScope = new() };
+            v.RiskRank = new RiskRank { RiskRankScope = new() { MinSymbol = "<", MaxSymbol = "<" } }; // holds no score, so RiskTests see no extra rank
             var none = Review("", 1);
             await _fixture.InsertAsync<IDeviceFaultReviewRepository, DeviceFaultReview>(v, none);
             Task<T> F<T>(Func<IDeviceFaultReviewRepository, Task<T>> f) => In(f);
