@@ -168,10 +168,19 @@ public class DeviceManagementDbContext :
     /// </summary>
     public DbSet<FaultEvaluationExecution> FaultEvaluationExecutions { get; set; }
 
+    /// <summary>
+    /// 产品模板.
+    /// </summary>
     public DbSet<ProductTemplate> ProductTemplates { get; set; }
 
+    /// <summary>
+    /// 产品树.
+    /// </summary>
     public DbSet<ProductTree> ProductTrees { get; set; }
 
+    /// <summary>
+    /// 产品树节点资产.
+    /// </summary>
     public DbSet<ProductTreeAsset> ProductTreeAssets { get; set; }
 
     /// <summary>
