@@ -67,32 +67,31 @@ namespace Jalrinix.DeviceManagement.Products
         }
 
         [Fact]
-        public async Task ProductTemplateRepository_counts_pages_by_name_and_drops_unknown_ids()
+        public async Task ProductTemplateRepository_counts_sorts_by_creation_then_pages_by_name_and_drops_unknown_ids()
         {
             var t = Tag();
-            var a = new ProductTemplate { ProductName = t + "pump A" };
-            var b = new ProductTemplate { ProductName = "Heat " + t + "pump B" };
-            await _f.InsertAsync<TplR, ProductTemplate>(a, b, new ProductTemplate { ProductName = t + "fan" });
-            Assert.Equal(2, await In((TplR r) => r.GetCountAsync(t + "pump")));
-            var p1 = await In((TplR r) => r.GetListAsync(t + "pump", 0, 1));
-            var p2 = await In((TplR r) => r.GetListAsync(t + "pump", 1, 1));
-            Assert.Equal(Ids(new[] { a, b }, true), Ids(p1.Concat(p2), true));
-            var byIds = await In((TplR r) => r.GetListAsync(new List<Guid> { a.Id, Guid.NewGuid() }));
-            Assert.Equal(a.Id, Assert.Single(byIds).Id);
+            ProductTemplate Template(string name, int month) => new ProductTemplate { ProductName = name, CreationTime = new DateTime(2026, month, 1) };
+            var (january, february, march, april) = (Template(t + "pump A", 1), Template(t + "fan", 2), Template("Heat " + t + "pump B", 3), Template(t + "pump C", 4));
+            await _f.InsertAsync<TplR, ProductTemplate>(march, april, february, january);
+            Assert.Equal(3, await In((TplR r) => r.GetCountAsync(t + "pump")));
+            Assert.Equal(Ids(new[] { january, march }), Ids(await In((TplR r) => r.GetListAsync(t + "pump", 0, 2))));
+            Assert.Equal(Ids(new[] { april }), Ids(await In((TplR r) => r.GetListAsync(t + "pump", 2, 2))));
+            var byIds = await In((TplR r) => r.GetListAsync(new List<Guid> { january.Id, Guid.NewGuid() }));
+            Assert.Equal(january.Id, Assert.Single(byIds).Id);
         }
 
         [Fact]
         public async Task ProductTreeTemplateRepository_walks_up_and_down_the_tree()
         {
             var t = Tag();
-            ProductTreeTemplate N(Guid? parent) => new ProductTreeTemplate { NodeName = t, ParentId = parent };
-            var root = N(null);
+            ProductTreeTemplate N(Guid? parent, int sortNum) => new ProductTreeTemplate { NodeName = t, ParentId = parent, SortNum = sortNum };
+            var root = N(null, 2);
             root.OptionalDeviceVersions.Add(new OptionalDeviceVersion());
             await _f.InsertAsync<TTplR, ProductTreeTemplate>(root);
-            var child = N(root.Id);
+            var child = N(root.Id, 4);
             await _f.InsertAsync<TTplR, ProductTreeTemplate>(child);
-            var leaf = N(child.Id);
-            var orphan = N(Guid.NewGuid());
+            var leaf = N(child.Id, 1);
+            var orphan = N(Guid.NewGuid(), 3);
             await _f.InsertAsync<TTplR, ProductTreeTemplate>(leaf, orphan);
             var tpl = new ProductTemplate { ProductName = t, ProductTreeTemplateId = root.Id };
             await _f.InsertAsync<TplR, ProductTemplate>(tpl);
@@ -105,7 +104,8 @@ namespace Jalrinix.DeviceManagement.Products
             Assert.Equal(new[] { child.Id }, Ids(await In((TTplR r) => r.GetChildrenAsync(root.Id))));
             Assert.Equal(new[] { child.Id, leaf.Id }, Ids(await In((TTplR r) => r.GetChildrenAsync(root.Id, true))));
             Assert.Equal(4, await In((TTplR r) => r.GetCountAsync(t)));
-            Assert.Equal(4, (await In((TTplR r) => r.GetListAsync(t))).Count);
+            Assert.Equal(new[] { child.Id, orphan.Id }, Ids(await In((TTplR r) => r.GetListAsync(t, 0, 2))));
+            Assert.Equal(new[] { root.Id, leaf.Id }, Ids(await In((TTplR r) => r.GetListAsync(t, 2, 2))));
             Assert.Equal(child.Id, Assert.Single(await In((TTplR r) => r.GetListByParentIdAsync(root.Id))).Id);
             Assert.Equal(new[] { root.Id, child.Id, leaf.Id }, Ids(await In((TTplR r) => r.GetWithChildrenAsync(root.Id, true))));
             await Assert.ThrowsAsync<EntityNotFoundException>(() => In((TTplR r) => r.GetWithChildrenAsync(Guid.NewGuid())));

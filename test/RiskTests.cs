@@ -3,8 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Jalrinix.DeviceManagement.EntityFrameworkCore;
+using Jalrinix.DeviceManagement.FaultReviewing;
 using Jalrinix.DeviceManagement.RiskAssessments;
 using Jalrinix.DeviceManagement.RiskRanks;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.Domain.Entities;
 using Xunit;
@@ -133,6 +136,14 @@ namespace Jalrinix.DeviceManagement
         [Fact]
         public async Task Rank_scopes_find_by_value_inclusive_and_the_top_band()
         {
+            await fixture.InScopeAsync(async services =>
+            {
+                var dbContext = services.GetRequiredService<DeviceManagementDbContext>();
+                await dbContext.Set<DeviceFaultReview>().ExecuteUpdateAsync(setters => setters.SetProperty(review => review.RiskRankId, (Guid?)null));
+                await dbContext.Set<RiskRank>().ExecuteDeleteAsync();
+                return await dbContext.Set<RiskRankScope>().ExecuteDeleteAsync();
+            });
+            await S<IRiskRankScopeRepository>(async r => Assert.Null(await r.FindMaxValueAsync()));
             const decimal B = 1e9m;
             RiskRankScope lo = new() { MinValue = B, MaxValue = B + 10 }, hi = new() { MinValue = B + 20, MaxValue = B + 30 };
             await fixture.InsertAsync<IRiskRankScopeRepository, RiskRankScope>(lo, hi);

@@ -55,7 +55,7 @@ namespace Jalrinix.DeviceManagement.ProductTemplates
             int maxResultCount = 100, CancellationToken cancellationToken = default)
         {
             // The name filter is a substring match, so "pump" also matches "Heat pump A".
-            return await (await GetQueryableAsync()).WhereIf(!String.IsNullOrEmpty(filter), t => t.ProductName.Contains(filter)).PageBy(skipCount, maxResultCount).OrderBy(x => x.CreationTime)
+            return await (await GetQueryableAsync()).WhereIf(!String.IsNullOrEmpty(filter), t => t.ProductName.Contains(filter)).OrderBy(x => x.CreationTime).PageBy(skipCount, maxResultCount)
                 .ToListAsync(GetCancellationToken(cancellationToken));
         }
 

@@ -145,8 +145,8 @@ namespace Jalrinix.DeviceManagement.ProductTemplates
         public async Task<List<ProductTreeTemplate>> GetListAsync(string filter = "", int skipCount = 0,
             int maxResultCount = 100, CancellationToken cancellationToken = default)
         {
-            // Sorted by SortNum in descending order within the page.
-            return await (await GetQueryableAsync()).WhereIf(!String.IsNullOrEmpty(filter), t => t.NodeName.Contains(filter)).PageBy(skipCount, maxResultCount).OrderByDescending(t=>t.SortNum)
+            // Sorted by SortNum in descending order, then paged.
+            return await (await GetQueryableAsync()).WhereIf(!String.IsNullOrEmpty(filter), t => t.NodeName.Contains(filter)).OrderByDescending(t=>t.SortNum).PageBy(skipCount, maxResultCount)
                 .ToListAsync(GetCancellationToken(cancellationToken));
         }
 

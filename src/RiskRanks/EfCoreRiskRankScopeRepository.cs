@@ -34,9 +34,9 @@ namespace Jalrinix.DeviceManagement.RiskRanks
 		
         public async Task<RiskRankScope> FindMaxValueAsync(CancellationToken cancellationToken = default)
 		{
-			// MaxAsync throws when there are no bands, and it is not given the cancellation token.
+			// With no bands the maximum is null, and the second query then finds no band.
 			var maxValue = await (await GetQueryableAsync())
-				.MaxAsync(t => t.MaxValue);
+				.MaxAsync(t => (decimal?)t.MaxValue, GetCancellationToken(cancellationToken));
 
             // A second query finds the band reaching the highest MaxValue; both bounds are
             // inclusive, so the top band is found.
