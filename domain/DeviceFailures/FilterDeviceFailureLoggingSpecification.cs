@@ -9,16 +9,16 @@ namespace Jalrinix.DeviceManagement.DeviceFailures
     /// </summary>
     public class FilterDeviceFailureLoggingSpecification : Specification<DeviceFailureLogging>
     {
-        public string Filter { get; }
+        private readonly string _filter;
 
         public FilterDeviceFailureLoggingSpecification(string filter)
         {
-            Filter = filter;
+            _filter = filter;
         }
 
         public override Expression<Func<DeviceFailureLogging, bool>> ToExpression()
         {
-            var filter = Filter;
+            var filter = _filter;
             return x => x.DeviceCode.Contains(filter) || x.FailureModeCode.Contains(filter);
         }
     }

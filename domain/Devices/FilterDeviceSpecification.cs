@@ -9,21 +9,21 @@ namespace Jalrinix.DeviceManagement.Devices
     /// </summary>
     public class FilterDeviceSpecification : Specification<Device>
     {
-        public string Filter { get; }
+        private readonly string _filter;
 
         public FilterDeviceSpecification(string filter)
         {
-            Filter = filter;
+            _filter = filter;
         }
 
         public override Expression<Func<Device, bool>> ToExpression()
         {
-            if (string.IsNullOrWhiteSpace(Filter))
+            if (string.IsNullOrWhiteSpace(_filter))
             {
                 return x => true;
             }
 
-            var filter = Filter;
+            var filter = _filter;
             return x => x.Name.Contains(filter) || x.Code.Contains(filter) || x.SerialNnumber.Contains(filter);
         }
     }

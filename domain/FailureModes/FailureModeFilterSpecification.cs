@@ -9,16 +9,16 @@ namespace Jalrinix.DeviceManagement.FailureModes
     /// </summary>
     public class FailureModeFilterSpecification : Specification<FailureMode>
     {
-        public string Filter { get; }
+        private readonly string _filter;
 
         public FailureModeFilterSpecification(string filter)
         {
-            Filter = filter;
+            _filter = filter;
         }
 
         public override Expression<Func<FailureMode, bool>> ToExpression()
         {
-            var filter = Filter;
+            var filter = _filter;
             return x => x.Code.Contains(filter) || x.Name.Contains(filter);
         }
     }

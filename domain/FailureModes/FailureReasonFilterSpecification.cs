@@ -9,16 +9,16 @@ namespace Jalrinix.DeviceManagement.FailureModes
     /// </summary>
     public class FailureReasonFilterSpecification : Specification<FailureReason>
     {
-        public string Filter { get; }
+        private readonly string _filter;
 
         public FailureReasonFilterSpecification(string filter)
         {
-            Filter = filter;
+            _filter = filter;
         }
 
         public override Expression<Func<FailureReason, bool>> ToExpression()
         {
-            var filter = Filter;
+            var filter = _filter;
             return x => x.Code.Contains(filter) || x.Name.Contains(filter);
         }
     }

@@ -14,7 +14,6 @@ namespace Jalrinix.AbpExtensions.Users
     /// </summary>
     public class JalrizoUser : AggregateRoot<Guid>
     {
-        public virtual string UserName { get; set; }
     }
 
     public interface IJalrizoUserRepository : IRepository<JalrizoUser, Guid>

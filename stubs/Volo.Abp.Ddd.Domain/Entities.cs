@@ -30,15 +30,6 @@ namespace Volo.Abp.Domain.Entities
     {
         public virtual TKey Id { get; protected set; }
 
-        protected Entity()
-        {
-        }
-
-        protected Entity(TKey id)
-        {
-            Id = id;
-        }
-
         public override object[] GetKeys()
         {
             return new object[] { Id };
@@ -51,14 +42,6 @@ namespace Volo.Abp.Domain.Entities
     [Serializable]
     public abstract class AggregateRoot<TKey> : Entity<TKey>
     {
-        protected AggregateRoot()
-        {
-        }
-
-        protected AggregateRoot(TKey id)
-            : base(id)
-        {
-        }
     }
 
     /// <summary>

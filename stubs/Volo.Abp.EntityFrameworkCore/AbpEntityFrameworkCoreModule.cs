@@ -59,7 +59,7 @@ namespace Volo.Abp.EntityFrameworkCore
     /// </summary>
     public class AbpDbContextRegistrationOptions
     {
-        public IServiceCollection Services { get; }
+        private readonly IServiceCollection _services;
 
         internal bool RegisterDefaultRepositories { get; private set; }
 
@@ -67,7 +67,7 @@ namespace Volo.Abp.EntityFrameworkCore
 
         public AbpDbContextRegistrationOptions(IServiceCollection services)
         {
-            Services = services;
+            _services = services;
         }
 
         /// <summary>
@@ -104,11 +104,11 @@ namespace Volo.Abp.EntityFrameworkCore
             });
             if (replace)
             {
-                Services.Replace(descriptor);
+                _services.Replace(descriptor);
             }
             else
             {
-                Services.TryAdd(descriptor);
+                _services.TryAdd(descriptor);
             }
         }
     }

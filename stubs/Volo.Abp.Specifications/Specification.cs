@@ -5,12 +5,7 @@ using System.Linq.Expressions;
 
 namespace Volo.Abp.Specifications
 {
-    public interface ISpecification<T>
-    {
-        Expression<Func<T, bool>> ToExpression();
-    }
-
-    public abstract class Specification<T> : ISpecification<T>
+    public abstract class Specification<T>
     {
         public abstract Expression<Func<T, bool>> ToExpression();
 
