@@ -55,6 +55,22 @@ namespace Jalrinix.DeviceManagement
         }
 
         /// <summary>
+        /// Resolves the repository in its own DI scope, as one request would, and returns what the call gives.
+        /// </summary>
+        public Task<TResult> CallAsync<TRepository, TResult>(Func<TRepository, Task<TResult>> call)
+        {
+            return InScopeAsync(services => call(services.GetRequiredService<TRepository>()));
+        }
+
+        /// <summary>
+        /// A short text unique to one test, put into names and codes so that its filters see only its own rows.
+        /// </summary>
+        public string NewTag()
+        {
+            return Guid.NewGuid().ToString("N")[..8];
+        }
+
+        /// <summary>
         /// Stores the entities through the repository, each saved at once.
         /// </summary>
         public Task InsertAsync<TRepository, TEntity>(params TEntity[] entities)
