@@ -77,9 +77,8 @@ namespace Jalrinix.DeviceManagement
             where TRepository : Volo.Abp.Domain.Repositories.IRepository<TEntity>
             where TEntity : class, Volo.Abp.Domain.Entities.IEntity
         {
-            return InScopeAsync(async services =>
+            return CallAsync(async (TRepository repository) =>
             {
-                var repository = services.GetRequiredService<TRepository>();
                 foreach (var entity in entities)
                 {
                     await repository.InsertAsync(entity, autoSave: true);

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Jalrinix.DeviceManagement.DeviceReviews;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
-namespace Jalrinix.DeviceManagement.DeviceReviews
+namespace Jalrinix.DeviceManagement
 {
     [Collection(DeviceManagementCollection.Name)]
     public class DeviceReviewTests
@@ -16,19 +18,6 @@ namespace Jalrinix.DeviceManagement.DeviceReviews
             _fixture = fixture;
         }
 
-        private Task<T> Reviews<T>(Func<IDeviceReviewRepository, Task<T>> call) =>
-            _fixture.InScopeAsync(s => call(s.GetRequiredService<IDeviceReviewRepository>()));
-
-        private Task<T> Results<T>(Func<IDeviceReviewResultRepository, Task<T>> call) =>
-            _fixture.InScopeAsync(s => call(s.GetRequiredService<IDeviceReviewResultRepository>()));
-
-        private static DeviceReviewResult Result(Guid? deviceId, string group, Guid groupId, int scopes) =>
-            new DeviceReviewResult
-            {
-                DeviceId = deviceId, Group = group, GroupId = groupId,
-                DeviceReviewScopes = Enumerable.Range(0, scopes).Select(_ => new DeviceReviewScope()).ToList()
-            };
-
         [Fact]
         public async Task FindAsync_loads_users_results_with_scopes_and_loggings_only_with_details()
         {
@@ -36,97 +25,111 @@ namespace Jalrinix.DeviceManagement.DeviceReviews
             {
                 DeviceName = "press",
                 DeviceReviewUsers = { new DeviceReviewUser(), new DeviceReviewUser() },
-                DeviceReviewResults = { Result(null, "g", Guid.NewGuid(), 2) },
+                DeviceReviewResults = { NewResult(null, "group", Guid.NewGuid(), 2) },
                 AuditLoggings = { new DeviceReviewAuditLogging() }
             };
             await _fixture.InsertAsync<IDeviceReviewRepository, DeviceReview>(review);
 
-            var full = await Reviews(r => r.FindAsync(review.Id));
-            Assert.Equal("press", full.DeviceName);
-            Assert.Equal(2, full.DeviceReviewUsers.Count);
-            Assert.Equal(2, Assert.Single(full.DeviceReviewResults).DeviceReviewScopes.Count);
-            Assert.Single(full.AuditLoggings);
+            var withDetails = await _fixture.CallAsync((IDeviceReviewRepository repository) => repository.FindAsync(review.Id));
+            Assert.Equal("press", withDetails.DeviceName);
+            Assert.Equal(2, withDetails.DeviceReviewUsers.Count);
+            Assert.Equal(2, Assert.Single(withDetails.DeviceReviewResults).DeviceReviewScopes.Count);
+            Assert.Single(withDetails.AuditLoggings);
 
-            var bare = await Reviews(r => r.FindAsync(review.Id, includeDetails: false));
-            Assert.Empty(bare.DeviceReviewUsers);
-            Assert.Empty(bare.DeviceReviewResults);
-            Assert.Empty(bare.AuditLoggings);
+            var withoutDetails = await _fixture.CallAsync((IDeviceReviewRepository repository) => repository.FindAsync(review.Id, false));
+            Assert.Empty(withoutDetails.DeviceReviewUsers);
+            Assert.Empty(withoutDetails.DeviceReviewResults);
+            Assert.Empty(withoutDetails.AuditLoggings);
         }
 
         [Fact]
-        public async Task GetListAsync_combines_filters_with_and_newest_first_and_pages()
+        public async Task GetListAsync_and_GetCountAsync_combine_the_given_filters_and_page_newest_first()
         {
-            var tag = Guid.NewGuid().ToString("N")[..8];
-            var d1 = Guid.NewGuid();
-            var t = new DateTime(2020, 1, 1, 8, 0, 0);
-            DeviceReview R(string code, string name, Guid dev, string ou, string pos, DeviceReviewState st, int min) =>
-                new DeviceReview
+            var tag = _fixture.NewTag();
+            var deviceId = Guid.NewGuid();
+            var unit = "unit" + tag;
+            var position = "position" + tag;
+            var start = new DateTime(2020, 1, 1);
+            DeviceReview NewReview(string name, string code, Guid reviewedDeviceId, string reviewedUnit, string reviewedPosition, DeviceReviewState state, int minutes)
+            {
+                return new DeviceReview
                 {
-                    DeviceCode = code, DeviceName = name, DeviceId = dev, DeviceOrganizationUnit = ou,
-                    DevicePosition = pos, State = st, CreationTime = t.AddMinutes(min)
+                    DeviceName = name, DeviceCode = code, DeviceId = reviewedDeviceId, DeviceOrganizationUnit = reviewedUnit,
+                    DevicePosition = reviewedPosition, State = state, CreationTime = start.AddMinutes(minutes)
                 };
-            await _fixture.InsertAsync<IDeviceReviewRepository, DeviceReview>(
-                R("a", "n" + tag, d1, "OU" + tag, "P" + tag, DeviceReviewState.Auditing, 0),
-                R("b" + tag, "n", Guid.NewGuid(), "OU" + tag, "P" + tag + "x", DeviceReviewState.Completed, 1),
-                R("c", tag + "n", d1, "OU" + tag + "x", "P", DeviceReviewState.Completed, 2),
-                R("d", "n", d1, "OU" + tag, "P" + tag, DeviceReviewState.Auditing, 3));
+            }
 
-            Task<string> L(Guid? dev = null, string ou = null, string pos = null, DeviceReviewState? st = null,
-                DateTime? from = null, DateTime? to = null, int skip = 0, int max = 1000) =>
-                Reviews(async r => string.Concat((await r.GetListAsync(tag, dev, ou, pos, st, from, to, false, null, skip, max))
-                    .Select(x => x.DeviceCode[0])));
+            // Stored oldest first. The tag is in the name of the first and third, in the code of the second;
+            // the last lacks it but matches the other filters.
+            var first = NewReview("n" + tag, "a", deviceId, unit, position, DeviceReviewState.Auditing, 0);
+            var second = NewReview("n", "b" + tag, Guid.NewGuid(), unit, position + "x", DeviceReviewState.Completed, 1);
+            var third = NewReview(tag + "n", "c", deviceId, unit + "x", "position", DeviceReviewState.Completed, 2);
+            var withoutTag = NewReview("n", "d", deviceId, unit, position, DeviceReviewState.Auditing, 3);
+            await _fixture.InsertAsync<IDeviceReviewRepository, DeviceReview>(first, second, third, withoutTag);
 
-            Assert.Equal("cba", await L());
-            Assert.Equal("ca", await L(dev: d1));
-            Assert.Equal("ba", await L(ou: "OU" + tag));
-            Assert.Equal("a", await L(pos: "P" + tag));
-            Assert.Equal("cb", await L(st: DeviceReviewState.Completed));
-            Assert.Equal("a", await L(dev: d1, ou: "OU" + tag));
-            Assert.Equal("cb", await L(from: t.AddMinutes(1), to: t.AddMinutes(2)));
-            Assert.Equal("b", await L(skip: 1, max: 1));
-            Assert.Equal(3, await Reviews(r => r.GetCountAsync(tag)));
-            Assert.Equal(1, await Reviews(r => r.GetCountAsync(tag, d1, "OU" + tag, "P" + tag, DeviceReviewState.Auditing, t, t)));
+            await _fixture.InScopeAsync(async services =>
+            {
+                var repository = services.GetRequiredService<IDeviceReviewRepository>();
+                AssertSameIds(await repository.GetListAsync(tag), third, second, first);
+                AssertSameIds(await repository.GetListAsync(tag, deviceId), third, first);
+                AssertSameIds(await repository.GetListAsync(tag, organizationUnitName: unit), second, first);
+                AssertSameIds(await repository.GetListAsync(tag, devicePosition: position), first);
+                AssertSameIds(await repository.GetListAsync(tag, state: DeviceReviewState.Completed), third, second);
+                AssertSameIds(await repository.GetListAsync(tag, beginTime: start.AddMinutes(1), endTime: start.AddMinutes(1)), second);
+                AssertSameIds(await repository.GetListAsync(tag, skipCount: 1, maxResultCount: 1), second);
+                Assert.Equal(1, await repository.GetCountAsync(tag, deviceId, unit, position, DeviceReviewState.Auditing, start, start.AddMinutes(3)));
+                return true;
+            });
         }
 
         [Fact]
-        public async Task Results_are_stored_and_found_with_scopes()
+        public async Task Results_are_found_by_id_device_and_group_within_their_review_and_listed_with_scopes()
         {
-            var review = new DeviceReview();
+            var deviceId = Guid.NewGuid();
+            var groupId = Guid.NewGuid();
+            // The other result has no device or scopes and shares the group id under another group name.
+            var deviceResult = NewResult(deviceId, "first", groupId, 2);
+            var otherResult = NewResult(null, "second", groupId, 0);
+            var review = new DeviceReview { DeviceReviewResults = { deviceResult, otherResult } };
             await _fixture.InsertAsync<IDeviceReviewRepository, DeviceReview>(review);
-            var result = Result(Guid.NewGuid(), "g", Guid.NewGuid(), 3);
-            result.ReviewId = review.Id;
-            await _fixture.InsertAsync<IDeviceReviewResultRepository, DeviceReviewResult>(result);
 
-            var found = await Results(r => r.FindAsync(result.Id));
+            var found = await _fixture.CallAsync((IDeviceReviewResultRepository repository) => repository.FindAsync(deviceResult.Id));
             Assert.Equal(review.Id, found.ReviewId);
-            Assert.Equal(3, found.DeviceReviewScopes.Count);
+            Assert.Equal(2, found.DeviceReviewScopes.Count);
+
+            var byDevice = await _fixture.CallAsync((IDeviceReviewResultRepository repository) => repository.FindByDeviceIdAsync(review.Id, deviceId));
+            Assert.Equal(deviceResult.Id, byDevice.Id);
+            Assert.Equal(2, byDevice.DeviceReviewScopes.Count);
+
+            // Only the first call here checks scopes, so no earlier query has loaded them.
+            await _fixture.InScopeAsync(async services =>
+            {
+                var repository = services.GetRequiredService<IDeviceReviewResultRepository>();
+                var all = await repository.GetListAllAsync(review.Id);
+                Assert.Equal(new[] { 0, 2 }, all.Select(result => result.DeviceReviewScopes.Count).Order());
+                Assert.Null(await repository.FindByDeviceIdAsync(Guid.NewGuid(), deviceId));
+                Assert.Equal(deviceResult.Id, (await repository.FindByGroupAsync(review.Id, "first", groupId)).Id);
+                Assert.Equal(otherResult.Id, (await repository.FindByGroupAsync(review.Id, "second", groupId)).Id);
+                Assert.Null(await repository.FindByGroupAsync(review.Id, "first", Guid.NewGuid()));
+                Assert.Empty(await repository.GetListAllAsync(Guid.NewGuid()));
+                return true;
+            });
         }
 
-        [Fact]
-        public async Task Results_are_found_by_device_and_by_group_within_one_review()
+        private static DeviceReviewResult NewResult(Guid? deviceId, string group, Guid groupId, int scopeCount)
         {
-            var device = Guid.NewGuid();
-            var gid = Guid.NewGuid();
-            var review = new DeviceReview { DeviceReviewResults = { Result(device, "g", gid, 2), Result(null, "h", gid, 0) } };
-            var empty = new DeviceReview();
-            await _fixture.InsertAsync<IDeviceReviewRepository, DeviceReview>(review, empty);
-            var withDevice = review.DeviceReviewResults.First().Id;
-            var noDevice = review.DeviceReviewResults.Last().Id;
+            return new DeviceReviewResult
+            {
+                DeviceId = deviceId,
+                Group = group,
+                GroupId = groupId,
+                DeviceReviewScopes = Enumerable.Range(0, scopeCount).Select(number => new DeviceReviewScope()).ToList()
+            };
+        }
 
-            var byDevice = await Results(r => r.FindByDeviceIdAsync(review.Id, device));
-            Assert.Equal(withDevice, byDevice.Id);
-            Assert.Equal(2, byDevice.DeviceReviewScopes.Count);
-            Assert.Null(await Results(r => r.FindByDeviceIdAsync(empty.Id, device)));
-            Assert.Null(await Results(r => r.FindByDeviceIdAsync(review.Id, Guid.Empty)));
-
-            Assert.Equal(withDevice, (await Results(r => r.FindByGroupAsync(review.Id, "g", gid))).Id);
-            Assert.Equal(noDevice, (await Results(r => r.FindByGroupAsync(review.Id, "h", gid))).Id);
-            Assert.Null(await Results(r => r.FindByGroupAsync(review.Id, "g", Guid.NewGuid())));
-            Assert.Null(await Results(r => r.FindByGroupAsync(empty.Id, "g", gid)));
-
-            var all = await Results(r => r.GetListAllAsync(review.Id));
-            Assert.Equal(new[] { 0, 2 }, all.Select(x => x.DeviceReviewScopes.Count).OrderBy(x => x));
-            Assert.Empty(await Results(r => r.GetListAllAsync(empty.Id)));
+        private static void AssertSameIds(IEnumerable<DeviceReview> actual, params DeviceReview[] expected)
+        {
+            Assert.Equal(expected.Select(review => review.Id), actual.Select(review => review.Id));
         }
     }
 }

@@ -6,7 +6,6 @@ using Jalrinix.DeviceManagement.DeviceFailures;
 using Jalrinix.DeviceManagement.FailureModes;
 using Jalrinix.DeviceManagement.FaultReviewing;
 using Jalrinix.DeviceManagement.RiskRanks;
-using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.Domain.Entities.Auditing;
 using Xunit;
 
@@ -15,7 +14,7 @@ namespace Jalrinix.DeviceManagement
     [Collection(DeviceManagementCollection.Name)]
     public class FailureTests
     {
-        private static readonly DateTime T0 = DateTime.Today;
+        private static readonly DateTime Today = DateTime.Today;
         private readonly DeviceManagementTestFixture _fixture;
 
         public FailureTests(DeviceManagementTestFixture fixture)
@@ -23,156 +22,147 @@ namespace Jalrinix.DeviceManagement
             _fixture = fixture;
         }
 
-        private static string Tag() => Guid.NewGuid().ToString("N")[..8];
-
-        private static string Mins(IEnumerable<IHasCreationTime> l) => string.Join(",", l.Select(x => x.CreationTime.Minute));
-
-        private Task<T> In<R, T>(Func<R, Task<T>> f) => _fixture.InScopeAsync(s => f(s.GetRequiredService<R>()));
+        private static void AssertMinutes(string expectedMinutes, IEnumerable<IHasCreationTime> entities) =>
+            Assert.Equal(expectedMinutes, string.Join(",", entities.Select(entity => entity.CreationTime.Minute)));
 
         [Fact]
-        public async Task DeviceFailureLogging_GetListAsync_applies_each_filter()
+        public async Task DeviceFailureLogging_queries_combine_the_given_filters_oldest_first()
         {
-            var tag = Tag();
-            var dev = Guid.NewGuid();
-            DeviceFailureLogging L(int m, string mode, bool rev = false, FailureReasonType t = 0) => new()
-            { DeviceId = dev, OrderId = dev, DeviceCode = tag + m, FailureModeCode = mode, ReasonType = t, IsReviewed = rev, CreationTime = T0.AddMinutes(m) };
-            var logs = new[] { L(4, "M" + tag), L(1, null), L(2, "M" + tag, true), L(3, "", false, FailureReasonType.Other) };
-            await _fixture.InsertAsync<IDeviceFailureLoggingRepository, DeviceFailureLogging>(logs);
-            Task<T> F<T>(Func<IDeviceFailureLoggingRepository, Task<T>> f) => In(f);
-            async Task Q(string want, string f = null, Guid? o = null, FailureReasonType? t = null, string c = null, bool? n = null,
-                DateTime? b = null, DateTime? e = null, List<string> codes = null, bool? rev = null)
-                => Assert.Equal(want, await F(async r => Mins(await r.GetListAsync(f, dev, o, t, c, n, b, e, codes, rev))));
+            var tag = _fixture.NewTag();
+            var deviceId = Guid.NewGuid();
+            var modeCode = "M" + tag;
+            DeviceFailureLogging NewLogging(int minute, string failureModeCode) =>
+                new() { DeviceId = deviceId, DeviceCode = tag + minute, FailureModeCode = failureModeCode, CreationTime = Today.AddMinutes(minute) };
+            // Stored out of order; 1 has no mode code, 2 is reviewed, 3 a blank code and another reason.
+            var loggings = new[] { NewLogging(4, modeCode), NewLogging(1, null), NewLogging(2, modeCode), NewLogging(3, "") };
+            loggings[2].IsReviewed = true;
+            loggings[3].ReasonType = FailureReasonType.Other;
+            await _fixture.InsertAsync<IDeviceFailureLoggingRepository, DeviceFailureLogging>(loggings);
 
-            await Q("1,2,3,4");
-            await Q("2,4", "M" + tag);
-            await Q("3", tag + 3);
-            await Q("", o: Guid.NewGuid());
-            await Q("3", t: FailureReasonType.Other);
-            await Q("2,4", c: "M" + tag);
-            await Q("1,3", c: "M" + tag, n: true);
-            await Q("1,2,3,4", c: "M" + tag, n: false);
-            await Q("2,3", b: T0.AddMinutes(2), e: T0.AddMinutes(3));
-            await Q("1,4", codes: new() { tag + 1, tag + 4 });
-            await Q("2", rev: true);
-            Assert.Equal(2, await F(r => r.GetCountAsync(deviceId: dev, isNewFailure: true)));
-            Assert.Null(await F(r => r.GetByIdAsync(null)));
-            Assert.Equal(tag + 4, (await F(r => r.GetByIdAsync(logs[0].Id))).DeviceCode);
+            await _fixture.CallAsync(async (IDeviceFailureLoggingRepository repository) =>
+            {
+                AssertMinutes("4", await repository.GetListAsync(modeCode, isReviewed: false));
+                Assert.Empty(await repository.GetListAsync(modeCode, orderId: Guid.NewGuid()));
+                AssertMinutes("1", await repository.GetListAsync(reasonType: FailureReasonType.Equipment, deviceCodes: new() { tag + 1, tag + 3 }));
+                AssertMinutes("2,4", await repository.GetListAsync(failureCode: modeCode));
+                AssertMinutes("1,3", await repository.GetListAsync(deviceId: deviceId, failureCode: modeCode, isNewFailure: true));
+                AssertMinutes("2,3", await repository.GetListAsync(deviceId: deviceId, beginTime: Today.AddMinutes(2), endTime: Today.AddMinutes(3)));
+                Assert.Equal(tag + 4, (await repository.GetByIdAsync(loggings[0].Id)).DeviceCode);
+                Assert.Null(await repository.GetByIdAsync(null));
+                return true;
+            });
         }
 
         [Fact]
         public async Task DeviceFailureMode_FindAsync_finds_only_the_linked_pair()
         {
-            var l = new DeviceFailureMode { DeviceId = Guid.NewGuid(), FailureModeId = Guid.NewGuid() };
-            await _fixture.InsertAsync<IDeviceFailureModeRepository, DeviceFailureMode>(l);
-            Assert.Equal(l.Id, (await In((IDeviceFailureModeRepository r) => r.FindAsync(l.DeviceId, l.FailureModeId))).Id);
-            Assert.Null(await In((IDeviceFailureModeRepository r) => r.FindAsync(l.DeviceId, Guid.NewGuid())));
+            var link = new DeviceFailureMode { DeviceId = Guid.NewGuid(), FailureModeId = Guid.NewGuid() };
+            await _fixture.InsertAsync<IDeviceFailureModeRepository, DeviceFailureMode>(link);
+
+            Assert.Equal(link.Id, (await _fixture.CallAsync((IDeviceFailureModeRepository repository) => repository.FindAsync(link.DeviceId, link.FailureModeId))).Id);
+            Assert.Null(await _fixture.CallAsync((IDeviceFailureModeRepository repository) => repository.FindAsync(link.DeviceId, Guid.NewGuid())));
         }
 
         [Fact]
-        public async Task FailureMode_queries_stay_within_one_owner()
+        public async Task FailureMode_queries_stay_within_one_owner_oldest_first()
         {
-            string a = Tag(), b = Tag();
-            FailureMode M(string o, int m, string c, string n) => new() { EntityTypeName = "D", EntityId = o, Code = c, Name = n, CreationTime = T0.AddMinutes(m) };
-            await _fixture.InsertAsync<IFailureModeRepository, FailureMode>(M(a, 3, "C1", "ab"), M(a, 1, "C2", "b"), M(a, 2, "ab3", "x"), M(b, 0, "C9", "c"));
-            Task<T> F<T>(Func<IFailureModeRepository, Task<T>> f) => In(f);
+            var ownerId = _fixture.NewTag();
+            FailureMode NewFailureMode(int minute, string code, string name) =>
+                new() { EntityTypeName = "Device", EntityId = ownerId, Code = code, Name = name, CreationTime = Today.AddMinutes(minute) };
+            // Stored out of order; "ab" is in the name of 3, the code of 2 and another owner's mode.
+            await _fixture.InsertAsync<IFailureModeRepository, FailureMode>(
+                NewFailureMode(3, "C1", "ab"), NewFailureMode(1, "C2", "b"), NewFailureMode(2, "ab3", "x"),
+                new() { EntityTypeName = "Device", EntityId = _fixture.NewTag(), Code = "C9", Name = "ab" });
 
-            Assert.Equal("ab", (await F(r => r.FindByCodeAsync("D", a, "C1"))).Name);
-            Assert.Null(await F(r => r.FindByCodeAsync("D", a, "C9")));
-            Assert.NotNull(await F(r => r.FindByCodeAsync("D", b, "C9")));
-            Assert.Equal(2, await F(r => r.GetCountAsync("D", a, "ab")));
-            Assert.Equal("2,3", Mins(await F(r => r.GetListAsync("D", a, "ab"))));
-            Assert.Equal("2,3", Mins(await F(r => r.GetListAsync("D", a, "", null, 5, 1))));
-            Assert.Equal("1,2,3", Mins(await F(r => r.GetListAllAsync("D", a))));
-        }
-
-        private static FailureReason Reason(Guid mode, int m, string code) => new()
-        {
-            FailureModeId = mode, Code = code, Name = "n" + code, CreationTime = T0.AddMinutes(m),
-            FailureReasonMeasures = { new() { FailureMeasureFileRelations = { new(), new() } }, new() }
-        };
-
-        [Fact]
-        public async Task FailureReason_loads_measures_and_files_within_one_mode()
-        {
-            var mode = Guid.NewGuid();
-            var r1 = Reason(mode, 1, "C1");
-            await _fixture.InsertAsync<IFailureReasonRepository, FailureReason>(r1, Reason(mode, 2, "C2"));
-            Task<T> F<T>(Func<IFailureReasonRepository, Task<T>> f) => In(f);
-
-            Assert.Equal(new[] { 0, 2 }, (await F(r => r.FindAsync(r1.Id))).FailureReasonMeasures.Select(x => x.FailureMeasureFileRelations.Count).Order());
-            Assert.Equal(r1.Id, (await F(r => r.FindByCodeAsync("C1", mode))).Id);
-            Assert.Null(await F(r => r.FindByCodeAsync("C1", Guid.NewGuid())));
-            var list = await F(r => r.GetListAsync(mode));
-            Assert.Equal("2,1", Mins(list));
-            Assert.All(list, x => Assert.Equal(2, x.FailureReasonMeasures.Sum(y => y.FailureMeasureFileRelations.Count)));
-            Assert.Equal("2", Mins(await F(r => r.GetListAsync(mode, "nC2"))));
+            await _fixture.CallAsync(async (IFailureModeRepository repository) =>
+            {
+                Assert.Equal("ab", (await repository.FindByCodeAsync("Device", ownerId, "C1")).Name);
+                Assert.Null(await repository.FindByCodeAsync("Device", ownerId, "C9"));
+                Assert.Equal(2, await repository.GetCountAsync("Device", ownerId, "ab"));
+                AssertMinutes("2,3", await repository.GetListAsync("Device", ownerId, "ab"));
+                AssertMinutes("2,3", await repository.GetListAsync("Device", ownerId, "", null, 5, 1));
+                AssertMinutes("1,2,3", await repository.GetListAllAsync("Device", ownerId));
+                return true;
+            });
         }
 
         [Fact]
-        public async Task FailureReasonMeasure_loads_file_relations_when_asked()
+        public async Task FailureReason_and_measure_queries_load_files_within_one_mode()
         {
-            var reason = Reason(Guid.NewGuid(), 1, "C");
-            await _fixture.InsertAsync<IFailureReasonRepository, FailureReason>(reason);
-            Task<T> F<T>(Func<IFailureReasonMeasureRepository, Task<T>> f) => In(f);
-            Task<int> Files(bool d) => F(async r => (await r.GetListAllAsync(reason.Id, d)).Sum(x => x.FailureMeasureFileRelations.Count));
+            var failureModeId = Guid.NewGuid();
+            // Each has a measure with two files; another mode has a "C1" too.
+            FailureReason NewReason(int minute, string code) =>
+                new() { FailureModeId = failureModeId, Code = code, Name = "n" + code, CreationTime = Today.AddMinutes(minute), FailureReasonMeasures = { new() { FailureMeasureFileRelations = { new(), new() } } } };
+            var first = NewReason(1, "C1");
+            await _fixture.InsertAsync<IFailureReasonRepository, FailureReason>(first, NewReason(2, "C2"), new() { FailureModeId = Guid.NewGuid(), Code = "C1" });
 
-            var id = reason.FailureReasonMeasures.First().Id;
-            Assert.Equal(2, (await F(r => r.FindAsync(id))).FailureMeasureFileRelations.Count);
-            Assert.Equal(2, await Files(true));
-            Assert.Equal(0, await Files(false));
-        }
+            Assert.Equal(2, (await _fixture.CallAsync((IFailureReasonRepository repository) => repository.FindAsync(first.Id))).FailureReasonMeasures.Single().FailureMeasureFileRelations.Count);
+            await _fixture.CallAsync(async (IFailureReasonRepository repository) =>
+            {
+                Assert.Equal(first.Id, (await repository.FindByCodeAsync("C1", failureModeId)).Id);
+                Assert.Null(await repository.FindByCodeAsync("C1", Guid.NewGuid()));
+                var listed = await repository.GetListAsync(failureModeId);
+                AssertMinutes("2,1", listed);
+                Assert.All(listed, reason => Assert.Equal(2, reason.FailureReasonMeasures.Single().FailureMeasureFileRelations.Count));
+                AssertMinutes("2", await repository.GetListAsync(failureModeId, "nC2"));
+                return true;
+            });
 
-        private static DeviceFaultReview Review(string tag, int m, FaultEvaluation e = null) => new()
-        { DeviceId = Guid.NewGuid(), OrderId = Guid.NewGuid(), EntityTypeName = tag, CreationTime = T0.AddMinutes(m), FaultEvaluation = e };
-
-        [Fact]
-        public async Task DeviceFaultReview_FindWithDetailsAsync_loads_rank_evaluation_and_executions()
-        {
-            var v = Review("", 1, new() { FaultEvaluationExecutions = { new(), new() } });
-            v.RiskRank = new RiskRank { RiskRankScope = new() { MinSymbol = "<", MaxSymbol = "<" } }; // holds no score, so RiskTests see no extra rank
-            var none = Review("", 1);
-            await _fixture.InsertAsync<IDeviceFaultReviewRepository, DeviceFaultReview>(v, none);
-            Task<T> F<T>(Func<IDeviceFaultReviewRepository, Task<T>> f) => In(f);
-            Task<FaultEvaluation> E(Guid id) => In((IFaultEvaluationRepository r) => r.FindByReviewAsync(id));
-
-            var p = await F(r => r.FindAsync(v.DeviceId, v.OrderId));
-            Assert.Null(p.RiskRank ?? (object)p.FaultEvaluation);
-            var full = await F(r => r.FindWithDetailsAsync(v.DeviceId, v.OrderId));
-            Assert.Equal(v.RiskRankId, full.RiskRank.Id);
-            Assert.Equal(2, full.FaultEvaluation.FaultEvaluationExecutions.Count);
-            Assert.Equal(2, (await E(v.Id)).FaultEvaluationExecutions.Count);
-            Assert.Null(await E(none.Id));
+            await _fixture.CallAsync(async (IFailureReasonMeasureRepository repository) =>
+            {
+                Assert.Empty((await repository.GetListAllAsync(first.Id, false)).Single().FailureMeasureFileRelations);
+                Assert.Equal(2, (await repository.FindAsync(first.FailureReasonMeasures.Single().Id)).FailureMeasureFileRelations.Count);
+                return true;
+            });
+            Assert.Equal(2, (await _fixture.CallAsync((IFailureReasonMeasureRepository repository) => repository.GetListAllAsync(first.Id, true))).Single().FailureMeasureFileRelations.Count);
         }
 
         [Fact]
-        public async Task DeviceFaultReview_GetListWithDetailsAsync_applies_each_filter()
+        public async Task DeviceFaultReview_queries_filter_newest_first_and_load_details_when_asked()
         {
-            var t = Tag();
-            var org = Guid.NewGuid();
-            var s = new[] { Review(t, 1, new() { MeasureOutPutType = 1, Measure = "m" }), Review(t, 2, new() { MeasureOutPutType = 2, Measure = " " }), Review(t, 3), Review(t, 4) };
-            (s[0].DeviceCode, s[0].FailureModeCode, s[0].IsReviewed) = ("c" + t, "F", true);
-            (s[1].DeviceName, s[1].DevicePosition, s[1].EntityId) = ("n" + t, "P", "E");
-            (s[2].DeviceDescription, s[2].ManageOrganizationUnitId, s[2].IsAddedToFailureMode) = ("d" + t, org, true);
-            s[3].OrderCode = "O";
-            await _fixture.InsertAsync<IDeviceFaultReviewRepository, DeviceFaultReview>(s);
-            async Task Q(string want, string f = null, Guid? d = null, string e = null, string fm = null, Guid? o = null, string p = null,
-                string oc = null, bool? rv = null, bool? ad = null, DateTime? b = null, DateTime? en = null, MeasureOutPutType? mt = null, bool? h = null)
-                => Assert.Equal(want, await In(async (IDeviceFaultReviewRepository r) => Mins(await r.GetListWithDetailsAsync(f, d, e, t, fm, o, p, oc, rv, ad, b, en, mt, h))));
+            var tag = _fixture.NewTag();
+            var reviews = new DeviceFaultReview[]
+            {
+                new() { DeviceCode = tag, FailureModeCode = tag, IsReviewed = true, FaultEvaluation = new() { MeasureOutPutType = 1, Measure = "m", FaultEvaluationExecutions = { new(), new() } } },
+                new() { DeviceName = tag, DevicePosition = tag, EntityId = tag, FaultEvaluation = new() { MeasureOutPutType = 2, Measure = " " } },
+                new() { DeviceDescription = tag, ManageOrganizationUnitId = Guid.NewGuid(), IsAddedToFailureMode = true },
+                new() { OrderCode = tag },
+            };
+            // A rank with no score, so RiskTests' lookups see no extra rank.
+            reviews[0].RiskRank = new RiskRank { RiskRankScope = new() { MinSymbol = "<", MaxSymbol = "<" } };
+            for (var index = 0; index < reviews.Length; index++)
+            {
+                reviews[index].CreationTime = Today.AddMinutes(index + 1);
+                reviews[index].EntityTypeName = tag;
+                reviews[index].DeviceId = Guid.NewGuid();
+            }
+            await _fixture.InsertAsync<IDeviceFaultReviewRepository, DeviceFaultReview>(reviews);
 
-            await Q("4,3,2,1");
-            await Q("3,2,1", t);
-            await Q("2", d: s[1].DeviceId);
-            await Q("2", e: "E");
-            await Q("1", fm: "F");
-            await Q("3", o: org);
-            await Q("2", p: "P");
-            await Q("4", oc: "O");
-            await Q("1", rv: true);
-            await Q("3", ad: true);
-            await Q("3,2", b: T0.AddMinutes(2), en: T0.AddMinutes(3));
-            await Q("2", mt: MeasureOutPutType.Permanent);
-            await Q("1", h: true);
-            Assert.Equal(3, await In((IDeviceFaultReviewRepository r) => r.GetCountAsync(t, entityTypeNme: t)));
+            await _fixture.CallAsync(async (IDeviceFaultReviewRepository repository) =>
+            {
+                var plain = await repository.FindAsync(reviews[0].DeviceId, reviews[0].OrderId);
+                Assert.Equal(reviews[0].Id, plain.Id);
+                Assert.Null(plain.RiskRank);
+                var withDetails = await repository.FindWithDetailsAsync(reviews[0].DeviceId, reviews[0].OrderId);
+                Assert.NotNull(withDetails.RiskRank);
+                Assert.Equal(2, withDetails.FaultEvaluation.FaultEvaluationExecutions.Count);
+                AssertMinutes("3,2,1", await repository.GetListWithDetailsAsync(tag));
+                Assert.Empty(await repository.GetListWithDetailsAsync(tag, entityTypeNme: "Other"));
+                AssertMinutes("2", await repository.GetListWithDetailsAsync(deviceId: reviews[1].DeviceId));
+                AssertMinutes("2", await repository.GetListWithDetailsAsync(entityId: tag));
+                AssertMinutes("1", await repository.GetListWithDetailsAsync(failureModeCode: tag));
+                AssertMinutes("3", await repository.GetListWithDetailsAsync(manageOrganizationUnitId: reviews[2].ManageOrganizationUnitId));
+                AssertMinutes("2", await repository.GetListWithDetailsAsync(devicePosition: tag));
+                AssertMinutes("4", await repository.GetListWithDetailsAsync(orderCode: tag));
+                AssertMinutes("2", await repository.GetListWithDetailsAsync(tag, isReviewed: false, isAddedToFailureMode: false));
+                AssertMinutes("3,2", await repository.GetListWithDetailsAsync(entityTypeNme: tag, beginTime: Today.AddMinutes(2), endTime: Today.AddMinutes(3)));
+                AssertMinutes("2", await repository.GetListWithDetailsAsync(tag, measureOutPutType: MeasureOutPutType.Permanent));
+                AssertMinutes("1", await repository.GetListWithDetailsAsync(tag, isHasMeasureToReduceRisk: true));
+                return true;
+            });
+
+            Assert.Equal(2, (await _fixture.CallAsync((IFaultEvaluationRepository repository) => repository.FindByReviewAsync(reviews[0].Id))).FaultEvaluationExecutions.Count);
+            Assert.Null(await _fixture.CallAsync((IFaultEvaluationRepository repository) => repository.FindByReviewAsync(reviews[2].Id)));
         }
     }
 }

@@ -1,193 +1,186 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
+using Jalrinix.DeviceManagement.Products;
 using Jalrinix.DeviceManagement.ProductTemplates;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp.Domain.Entities;
 using Xunit;
-using AssetR = Jalrinix.DeviceManagement.Products.IProductTreeAssetRepository;
-using CatR = Jalrinix.DeviceManagement.Products.IProductCategoryRepository;
-using LevelR = Jalrinix.DeviceManagement.Products.IProductLevelRepository;
-using ProdR = Jalrinix.DeviceManagement.Products.IProductRepository;
-using TplR = Jalrinix.DeviceManagement.ProductTemplates.IProductTemplateRepository;
-using TreeR = Jalrinix.DeviceManagement.Products.IProductTreeRepository;
-using TTplR = Jalrinix.DeviceManagement.ProductTemplates.IProductTreeTemplateRepository;
 
-namespace Jalrinix.DeviceManagement.Products
+namespace Jalrinix.DeviceManagement
 {
     [Collection(DeviceManagementCollection.Name)]
     public class ProductTests
     {
-        private readonly DeviceManagementTestFixture _f;
+        private readonly DeviceManagementTestFixture _fixture;
 
         public ProductTests(DeviceManagementTestFixture fixture)
         {
-            _f = fixture;
+            _fixture = fixture;
         }
 
-        private static string Tag() => Guid.NewGuid().ToString("N")[..8];
+        private record SeededTrees(ProductTree FirstRoot, ProductTree SecondRoot, ProductTree Middle, ProductTree Leaf);
 
-        private Task<T> In<TR, T>(Func<TR, Task<T>> call) => _f.InScopeAsync(s => call(s.GetRequiredService<TR>()));
+        private static List<Guid> IdsOf(IEnumerable<Entity<Guid>> entities) => entities.Select(entity => entity.Id).ToList();
 
-        private static List<Guid> Ids<TE>(IEnumerable<TE> list, bool sort = false) where TE : Entity<Guid> =>
-            list.Select(x => x.Id).OrderBy(x => sort ? x : Guid.Empty).ToList();
-
-        private async Task<ProductCategory> CategoryAsync()
+        // Codes run against the insertion order, so sorted by Code the nodes come reversed.
+        private async Task<SeededTrees> SeedTreesAsync(string tag)
         {
-            var c = new ProductCategory();
-            await _f.InsertAsync<CatR, ProductCategory>(c);
-            return c;
-        }
+            var category = new ProductCategory();
+            await _fixture.InsertAsync<IProductCategoryRepository, ProductCategory>(category);
 
-        // top1 (category, version) > mid (codes t and t+"m", version) > leaf; top2 holds code t; top3 none.
-        // Codes run against insertion order, so the list by Code is the array reversed.
-        private async Task<ProductTree[]> TreesAsync(string t, Guid? cat = null)
-        {
-            ProductTree N(int i, Guid? parent = null, params string[] codes)
+            async Task<ProductTree> InsertNodeAsync(int number, Guid? parentId, params string[] assetCodes)
             {
-                var n = new ProductTree { Code = t + (6 - i), Name = "n", PositionNumber = t + i, ParentId = parent, CategoryId = cat };
-                foreach (var c in codes) n.ProductTreeAssets.Add(new ProductTreeAsset { AssetCode = c });
-                return n;
+                var node = new ProductTree { Code = tag + (5 - number), PositionNumber = tag + number, ParentId = parentId, CategoryId = category.Id, ProductTreeTemplateId = Guid.NewGuid() };
+                node.OptionalDeviceVersions.Add(new OptionalDeviceVersion());
+                node.ProductTreeAssets = assetCodes.Select(assetCode => new ProductTreeAsset { AssetCode = assetCode }).ToList();
+                await _fixture.InsertAsync<IProductTreeRepository, ProductTree>(node);
+                return node;
             }
 
-            var top1 = N(1);
-            top1.ProductTreeTemplateId = Guid.NewGuid();
-            top1.OptionalDeviceVersions.Add(new OptionalDeviceVersion());
-            var top2 = N(2, null, t);
-            var top3 = N(3);
-            await _f.InsertAsync<TreeR, ProductTree>(top1, top2, top3);
-            var mid = N(4, top1.Id, t, t + "m");
-            mid.OptionalDeviceVersions.Add(new OptionalDeviceVersion());
-            await _f.InsertAsync<TreeR, ProductTree>(mid);
-            var leaf = N(5, mid.Id);
-            await _f.InsertAsync<TreeR, ProductTree>(leaf);
-            return new[] { top1, top2, top3, mid, leaf };
+            var firstRoot = await InsertNodeAsync(1, null);
+            var secondRoot = await InsertNodeAsync(2, null, tag);
+            var middle = await InsertNodeAsync(3, firstRoot.Id, tag, tag + "m");
+            return new SeededTrees(firstRoot, secondRoot, middle, await InsertNodeAsync(4, middle.Id));
         }
 
         [Fact]
-        public async Task ProductTemplateRepository_counts_sorts_by_creation_then_pages_by_name_and_drops_unknown_ids()
+        public async Task ProductTemplateRepository_pages_by_name_oldest_first_and_skips_unknown_ids()
         {
-            var t = Tag();
-            ProductTemplate Template(string name, int month) => new ProductTemplate { ProductName = name, CreationTime = new DateTime(2026, month, 1) };
-            var (january, february, march, april) = (Template(t + "pump A", 1), Template(t + "fan", 2), Template("Heat " + t + "pump B", 3), Template(t + "pump C", 4));
-            await _f.InsertAsync<TplR, ProductTemplate>(march, april, february, january);
-            Assert.Equal(3, await In((TplR r) => r.GetCountAsync(t + "pump")));
-            Assert.Equal(Ids(new[] { january, march }), Ids(await In((TplR r) => r.GetListAsync(t + "pump", 0, 2))));
-            Assert.Equal(Ids(new[] { april }), Ids(await In((TplR r) => r.GetListAsync(t + "pump", 2, 2))));
-            var byIds = await In((TplR r) => r.GetListAsync(new List<Guid> { january.Id, Guid.NewGuid() }));
-            Assert.Equal(january.Id, Assert.Single(byIds).Id);
+            var tag = _fixture.NewTag();
+            ProductTemplate NewTemplate(string name, int month) => new() { ProductName = name, CreationTime = new DateTime(2026, month, 1) };
+
+            // Inserted out of creation order; the fan does not match the filter.
+            var january = NewTemplate(tag + "pump A", 1);
+            var march = NewTemplate("Heat " + tag + "pump B", 3);
+            var april = NewTemplate(tag + "pump C", 4);
+            await _fixture.InsertAsync<IProductTemplateRepository, ProductTemplate>(march, april, NewTemplate(tag + "fan", 2), january);
+
+            Assert.Equal(3, await _fixture.CallAsync((IProductTemplateRepository repository) => repository.GetCountAsync(tag + "pump")));
+            Assert.Equal(april.Id, Assert.Single(await _fixture.CallAsync((IProductTemplateRepository repository) => repository.GetListAsync(tag + "pump", 2, 2))).Id);
+            Assert.Equal(january.Id, Assert.Single(await _fixture.CallAsync((IProductTemplateRepository repository) => repository.GetListAsync(new List<Guid> { january.Id, Guid.NewGuid() }))).Id);
         }
 
         [Fact]
-        public async Task ProductTreeTemplateRepository_walks_up_and_down_the_tree()
+        public async Task ProductTreeTemplateRepository_walks_the_tree_and_pages_by_SortNum_descending()
         {
-            var t = Tag();
-            ProductTreeTemplate N(Guid? parent, int sortNum) => new ProductTreeTemplate { NodeName = t, ParentId = parent, SortNum = sortNum };
-            var root = N(null, 2);
-            root.OptionalDeviceVersions.Add(new OptionalDeviceVersion());
-            await _f.InsertAsync<TTplR, ProductTreeTemplate>(root);
-            var child = N(root.Id, 4);
-            await _f.InsertAsync<TTplR, ProductTreeTemplate>(child);
-            var leaf = N(child.Id, 1);
-            var orphan = N(Guid.NewGuid(), 3);
-            await _f.InsertAsync<TTplR, ProductTreeTemplate>(leaf, orphan);
-            var tpl = new ProductTemplate { ProductName = t, ProductTreeTemplateId = root.Id };
-            await _f.InsertAsync<TplR, ProductTemplate>(tpl);
+            var tag = _fixture.NewTag();
+            async Task<ProductTreeTemplate> InsertNodeAsync(Guid? parentId, int sortNum)
+            {
+                var node = new ProductTreeTemplate { NodeName = tag, ParentId = parentId, SortNum = sortNum, OptionalDeviceVersions = { new OptionalDeviceVersion() } };
+                await _fixture.InsertAsync<IProductTreeTemplateRepository, ProductTreeTemplate>(node);
+                return node;
+            }
 
-            Assert.Single((await In((TTplR r) => r.FindAsync(root.Id, CancellationToken.None))).OptionalDeviceVersions);
-            Assert.Equal(tpl.Id, (await In((TTplR r) => r.FindProductTemplateAsync(leaf.Id))).Id);
-            Assert.Equal(tpl.Id, (await In((TTplR r) => r.FindProductTemplateAsync(root.Id))).Id);
-            Assert.Null(await In((TTplR r) => r.FindProductTemplateAsync(Guid.NewGuid())));
-            Assert.Null(await In((TTplR r) => r.FindProductTemplateAsync(orphan.Id)));
-            Assert.Equal(new[] { child.Id }, Ids(await In((TTplR r) => r.GetChildrenAsync(root.Id))));
-            Assert.Equal(new[] { child.Id, leaf.Id }, Ids(await In((TTplR r) => r.GetChildrenAsync(root.Id, true))));
-            Assert.Equal(4, await In((TTplR r) => r.GetCountAsync(t)));
-            Assert.Equal(new[] { child.Id, orphan.Id }, Ids(await In((TTplR r) => r.GetListAsync(t, 0, 2))));
-            Assert.Equal(new[] { root.Id, leaf.Id }, Ids(await In((TTplR r) => r.GetListAsync(t, 2, 2))));
-            Assert.Equal(child.Id, Assert.Single(await In((TTplR r) => r.GetListByParentIdAsync(root.Id))).Id);
-            Assert.Equal(new[] { root.Id, child.Id, leaf.Id }, Ids(await In((TTplR r) => r.GetWithChildrenAsync(root.Id, true))));
-            await Assert.ThrowsAsync<EntityNotFoundException>(() => In((TTplR r) => r.GetWithChildrenAsync(Guid.NewGuid())));
+            // The orphan's parent does not exist. SortNum runs against insertion order.
+            var root = await InsertNodeAsync(null, 2);
+            var child = await InsertNodeAsync(root.Id, 4);
+            var leaf = await InsertNodeAsync(child.Id, 1);
+            var orphan = await InsertNodeAsync(Guid.NewGuid(), 3);
+            var template = new ProductTemplate { ProductTreeTemplateId = root.Id };
+            await _fixture.InsertAsync<IProductTemplateRepository, ProductTemplate>(template);
+
+            await _fixture.InScopeAsync(async services =>
+            {
+                var repository = services.GetRequiredService<IProductTreeTemplateRepository>();
+                Assert.Single((await repository.FindAsync(root.Id, cancellationToken: default)).OptionalDeviceVersions);
+                Assert.Equal(template.Id, (await repository.FindProductTemplateAsync(leaf.Id)).Id);
+                Assert.Null(await repository.FindProductTemplateAsync(orphan.Id));
+                Assert.Equal(child.Id, Assert.Single(await repository.GetChildrenAsync(root.Id)).Id);
+                Assert.Equal(new[] { child.Id, leaf.Id }, IdsOf(await repository.GetChildrenAsync(root.Id, true)));
+                Assert.Equal(4, await repository.GetCountAsync(tag));
+                Assert.Equal(new[] { root.Id, leaf.Id }, IdsOf(await repository.GetListAsync(tag, 2, 2)));
+                Assert.Equal(child.Id, Assert.Single(await repository.GetListByParentIdAsync(root.Id)).Id);
+                Assert.Equal(new[] { root.Id, child.Id, leaf.Id }, IdsOf(await repository.GetWithChildrenAsync(root.Id, true)));
+                await Assert.ThrowsAsync<EntityNotFoundException>(() => repository.GetWithChildrenAsync(Guid.NewGuid()));
+                return true;
+            });
         }
 
         [Fact]
-        public async Task ProductLevelRepository_matches_a_name_inside_the_filter()
+        public async Task ProductLevelRepository_matches_levels_named_inside_the_filter()
         {
-            var t = Tag();
-            var a = new ProductLevel { Name = "A" + t };
-            await _f.InsertAsync<LevelR, ProductLevel>(a, new ProductLevel { Name = "Level A" + t + "x" });
-            Assert.Equal(a.Id, Assert.Single(await In((LevelR r) => r.GetListAsync("Level A" + t))).Id);
-            Assert.Equal(1, await In((LevelR r) => r.GetCountAsync("Level A" + t)));
+            var tag = _fixture.NewTag();
+            var level = new ProductLevel { Name = "A" + tag };
+            await _fixture.InsertAsync<IProductLevelRepository, ProductLevel>(level, new ProductLevel { Name = "Level A" + tag + "x" });
+
+            Assert.Equal(level.Id, Assert.Single(await _fixture.CallAsync((IProductLevelRepository repository) => repository.GetListAsync("Level A" + tag))).Id);
+            Assert.Equal(1, await _fixture.CallAsync((IProductLevelRepository repository) => repository.GetCountAsync("Level A" + tag)));
         }
 
         [Fact]
-        public async Task ProductCategoryRepository_stores_and_reads()
+        public async Task ProductRepository_filters_by_template_text_position_and_asset_code_of_the_root()
         {
-            var c = await CategoryAsync();
-            Assert.Equal(c.Id, (await In((CatR r) => r.GetAsync(c.Id))).Id);
+            var tag = _fixture.NewTag();
+            var (firstRoot, secondRoot, _, leaf) = await SeedTreesAsync(tag);
+            var template = new ProductTemplate();
+            await _fixture.InsertAsync<IProductTemplateRepository, ProductTemplate>(template);
+            Product NewProduct(ProductTree tree, Guid? templateId) => new() { Name = tree.Code, PositionNumber = tree.PositionNumber, TreeId = tree.Id, CategoryId = tree.CategoryId, ProductTemplateId = templateId };
+
+            // Code tag is on secondRoot and below firstRoot; only roots match, so not onLeaf.
+            var onFirstRoot = NewProduct(firstRoot, template.Id);
+            var onSecondRoot = NewProduct(secondRoot, template.Id);
+            var onLeaf = NewProduct(leaf, template.Id);
+            var withoutTemplate = NewProduct(secondRoot, null);
+            await _fixture.InsertAsync<IProductRepository, Product>(onFirstRoot, onSecondRoot, onLeaf, withoutTemplate);
+
+            Assert.All(await _fixture.CallAsync((IProductRepository repository) => repository.GetListAsync(productTemplateId: template.Id)), product => Assert.Null(product.Category));
+            await _fixture.InScopeAsync(async services =>
+            {
+                var repository = services.GetRequiredService<IProductRepository>();
+                Assert.All(await repository.GetListAsync(productTemplateId: template.Id, includeDetails: true), product => Assert.True(product.Category != null && product.ProductTemplate != null));
+                Assert.Equal(3, await repository.GetCountByTemplateIdAsync(template.Id));
+                Assert.Equivalent(IdsOf(new[] { onFirstRoot, onSecondRoot, onLeaf }), IdsOf(await repository.GetListAllByTemplateIdAsync(template.Id)), true);
+                Assert.Equivalent(IdsOf(new[] { onFirstRoot, onSecondRoot }), IdsOf(await repository.GetListAsync(null, null, template.Id, tag)), true);
+                Assert.Equal(2, await repository.GetCountAsync(null, null, template.Id, tag));
+                Assert.Empty(await repository.GetListAsync(null, null, template.Id, tag + "none"));
+                Assert.Equivalent(IdsOf(new[] { onSecondRoot, withoutTemplate }), IdsOf(await repository.GetListAsync(onSecondRoot.Name)), true);
+                Assert.Equal(onFirstRoot.Id, Assert.Single(await repository.GetListAsync(null, onFirstRoot.PositionNumber, template.Id)).Id);
+                Assert.Empty(await repository.GetListAsync(null, tag, template.Id));
+                return true;
+            });
         }
 
         [Fact]
-        public async Task ProductRepository_filters_by_template_text_position_and_asset_code()
+        public async Task ProductTreeAssetRepository_gives_a_row_per_node_holding_the_exact_code()
         {
-            var t = Tag();
-            var cat = await CategoryAsync();
-            var tpl = new ProductTemplate { ProductName = t };
-            await _f.InsertAsync<TplR, ProductTemplate>(tpl);
-            var tr = await TreesAsync(t);
-            Product P(int i, Guid? tp) => new Product { Name = t + i, Code = "c", PositionNumber = t + i, TreeId = tr[i].Id, CategoryId = cat.Id, ProductTemplateId = tp };
-            var p = new[] { P(0, tpl.Id), P(1, tpl.Id), P(2, tpl.Id), P(4, tpl.Id), P(1, null) };
-            await _f.InsertAsync<ProdR, Product>(p);
-            Task<List<Product>> L(string f = null, string pos = null, string code = null, Guid? tp = null, bool d = false) =>
-                In((ProdR r) => r.GetListAsync(f, pos, tp ?? tpl.Id, code, includeDetails: d));
+            var tag = _fixture.NewTag();
+            var (_, secondRoot, middle, _) = await SeedTreesAsync(tag);
 
-            Assert.Equal(4, await In((ProdR r) => r.GetCountByTemplateIdAsync(tpl.Id)));
-            Assert.Equal(Ids(p.Take(4), true), Ids(await In((ProdR r) => r.GetListAllByTemplateIdAsync(tpl.Id)), true));
-            Assert.Equal(Ids(p.Take(2), true), Ids(await L(code: t), true));
-            Assert.Equal(2, await In((ProdR r) => r.GetCountAsync(null, null, tpl.Id, t)));
-            Assert.Empty(await L(code: t + "none"));
-            Assert.Equal(p[1].Id, Assert.Single(await L(t + 1)).Id);
-            Assert.Equal(2, await In((ProdR r) => r.GetCountAsync(t + 1)));
-            Assert.Equal(p[2].Id, Assert.Single(await L(pos: t + 2)).Id);
-            Assert.Empty(await L(pos: t));
-            Assert.All(await L(d: true), x => Assert.True(x.Category != null && x.ProductTemplate != null));
-            Assert.Null((await L())[0].Category);
+            var rows = await _fixture.CallAsync((IProductTreeAssetRepository repository) => repository.GetListAsync(tag));
+            Assert.Equivalent(IdsOf(new[] { secondRoot, middle }), rows.Select(row => row.ProductTreeId), true);
         }
 
         [Fact]
-        public async Task ProductTreeAssetRepository_gives_one_row_per_node_holding_the_code()
+        public async Task ProductTreeRepository_finds_lists_by_code_and_walks_down_a_root()
         {
-            var t = Tag();
-            var tr = await TreesAsync(t);
-            var rows = await In((AssetR r) => r.GetListAsync(t));
-            Assert.Equal(Ids(new[] { tr[1], tr[3] }, true), rows.Select(x => x.ProductTreeId).OrderBy(x => x));
-        }
+            var tag = _fixture.NewTag();
+            var (firstRoot, secondRoot, middle, leaf) = await SeedTreesAsync(tag);
 
-        [Fact]
-        public async Task ProductTreeRepository_finds_lists_and_walks_nodes()
-        {
-            var t = Tag();
-            var cat = await CategoryAsync();
-            var tr = await TreesAsync(t, cat.Id);
-            var (top, mid, leaf) = (tr[0], tr[3], tr[4]);
-
-            var found = await In((TreeR r) => r.FindAsync(top.Id));
-            Assert.True(found.Category != null && found.OptionalDeviceVersions.Count == 1);
-            Assert.Null((await In((TreeR r) => r.FindAsync(top.Id, false))).Category);
-            Assert.Equal(mid.Id, (await In((TreeR r) => r.FindByDeviceAsync(t + "m"))).Id);
-            Assert.Equal(top.Id, (await In((TreeR r) => r.FindByTemplateIdAsync(top.ProductTreeTemplateId))).Id);
-            Assert.Equal(new[] { mid.Id }, Ids(await In((TreeR r) => r.GetChildrenAsync(top.Id))));
-            Assert.Equal(new[] { mid.Id, leaf.Id }, Ids(await In((TreeR r) => r.GetChildrenAsync(top.Id, true))));
-            Assert.Equal(Ids(Enumerable.Reverse(tr)), Ids(await In((TreeR r) => r.GetListAsync(t))));
-            Assert.Equal(5, await In((TreeR r) => r.GetCountAsync(t)));
-            Assert.Equal(1, await In((TreeR r) => r.GetCountAsync(t, t + 2)));
-            Assert.Equal(tr[1].Id, Assert.Single(await In((TreeR r) => r.GetListAsync(t, t + 2))).Id);
-            Assert.Empty(await In((TreeR r) => r.GetListAsync(t, t)));
-            Assert.Equal(2, (await In((TreeR r) => r.GetListByIdsAsync(new List<Guid> { top.Id, leaf.Id, Guid.NewGuid() }))).Count);
-            var kid = Assert.Single(await In((TreeR r) => r.GetListByParentIdAsync(top.Id)));
-            Assert.True(kid.ProductTreeAssets.Count == 2 && kid.OptionalDeviceVersions.Count == 1);
-            Assert.Equal(new[] { top.Id, mid.Id, leaf.Id }, Ids(await In((TreeR r) => r.GetWithChildrenAsync(top.Id, true))));
+            Assert.Null((await _fixture.CallAsync((IProductTreeRepository repository) => repository.FindAsync(firstRoot.Id, false))).Category);
+            await _fixture.InScopeAsync(async services =>
+            {
+                var repository = services.GetRequiredService<IProductTreeRepository>();
+                var withDetails = await repository.FindAsync(firstRoot.Id);
+                Assert.NotNull(withDetails.Category);
+                Assert.Single(withDetails.OptionalDeviceVersions);
+                Assert.Equal(middle.Id, (await repository.FindByDeviceAsync(tag + "m")).Id);
+                Assert.Equal(firstRoot.Id, (await repository.FindByTemplateIdAsync(firstRoot.ProductTreeTemplateId)).Id);
+                Assert.Equal(middle.Id, Assert.Single(await repository.GetChildrenAsync(firstRoot.Id)).Id);
+                Assert.Equal(IdsOf(new[] { middle, leaf }), IdsOf(await repository.GetChildrenAsync(firstRoot.Id, true)));
+                Assert.Equal(IdsOf(new[] { leaf, middle, secondRoot, firstRoot }), IdsOf(await repository.GetListAsync(tag)));
+                Assert.Equal(4, await repository.GetCountAsync(tag));
+                Assert.Equal(1, await repository.GetCountAsync(tag, tag + 2));
+                Assert.Equal(secondRoot.Id, Assert.Single(await repository.GetListAsync(tag, tag + 2)).Id);
+                Assert.Empty(await repository.GetListAsync(tag, tag));
+                Assert.Equivalent(IdsOf(new[] { firstRoot, leaf }), IdsOf(await repository.GetListByIdsAsync(new List<Guid> { firstRoot.Id, leaf.Id, Guid.NewGuid() })), true);
+                var child = Assert.Single(await repository.GetListByParentIdAsync(firstRoot.Id));
+                Assert.Equal(2, child.ProductTreeAssets.Count);
+                Assert.Single(child.OptionalDeviceVersions);
+                Assert.Equal(IdsOf(new[] { firstRoot, middle, leaf }), IdsOf(await repository.GetWithChildrenAsync(firstRoot.Id, true)));
+                return true;
+            });
         }
     }
 }

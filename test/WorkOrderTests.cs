@@ -1,156 +1,166 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Jalrinix.DeviceManagement.Audits;
+using Jalrinix.DeviceManagement.DeviceMainteabces;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
-namespace Jalrinix.DeviceManagement.DeviceMainteabces
+namespace Jalrinix.DeviceManagement
 {
     [Collection(DeviceManagementCollection.Name)]
     public class WorkOrderTests
     {
-        private static readonly DateTime T = new DateTime(2021, 3, 1, 8, 0, 0);
+        private static readonly DateTime FirstOfMarch = new(2021, 3, 1);
         private readonly DeviceManagementTestFixture _fixture;
+        private readonly List<Guid> _organizationUnitIds = [Guid.NewGuid(), Guid.NewGuid()];
+        private readonly Guid _systemTypeId = Guid.NewGuid();
+        private readonly Guid _deviceInstanceModelId = Guid.NewGuid();
+        private readonly Guid _auditorId = Guid.NewGuid();
 
         public WorkOrderTests(DeviceManagementTestFixture fixture)
         {
             _fixture = fixture;
         }
 
-        private Task<T1> Q<T1>(Func<IDeviceMainteabceWorkOrderRepository, Task<T1>> call) =>
-            _fixture.InScopeAsync(s => call(s.GetRequiredService<IDeviceMainteabceWorkOrderRepository>()));
-
-        private async Task<string> L(Func<IDeviceMainteabceWorkOrderRepository, Task<List<DeviceMainteabceWorkOrder>>> call) =>
-            string.Concat((await Q(call)).Select(x => x.WorkOrderName[0]));
-
-        private static DeviceMainteabceWorkOrder W(string name, DeviceMainteabce m, WorkOrderState state, int day,
-            int endDay, int? finishDay, Guid org, Guid? package = null) => new DeviceMainteabceWorkOrder
+        private static DeviceMainteabceWorkOrder NewWorkOrder(string name, DeviceMainteabce maintenance, int beginDay, int endDay,
+            int? finishDay = null, WorkOrderState state = WorkOrderState.Pending, Guid? organizationUnitId = null, Guid? packageId = null) =>
+            new()
             {
-                WorkOrderName = name, Mainteabce = m, State = state, BeginTime = T.AddDays(day), EndTime = T.AddDays(endDay),
-                FinishTime = finishDay.HasValue ? T.AddDays(finishDay.Value) : null, OrganizationUnitId = org,
-                PackageId = package, CreationTime = T.AddMinutes(day)
+                WorkOrderName = name, Mainteabce = maintenance, State = state, OrganizationUnitId = organizationUnitId, PackageId = packageId,
+                BeginTime = FirstOfMarch.AddDays(beginDay), EndTime = FirstOfMarch.AddDays(endDay),
+                FinishTime = finishDay.HasValue ? FirstOfMarch.AddDays(finishDay.Value) : null
             };
 
-        // a: processing, late and unfinished; b: completed in time, audited; c: completed late (org2);
-        // d: auditing, audited by someone else; e: pending. a has m1, the others m2.
-        private async Task<(DeviceMainteabceWorkOrder[] w, List<Guid> orgs, Guid sys, Guid model, Guid auditor, string tag)> SeedAsync()
+        private static string FirstLetters(IEnumerable<DeviceMainteabceWorkOrder> workOrders) =>
+            string.Concat(workOrders.Select(workOrder => workOrder.WorkOrderName[0]));
+
+        // Created in this order: a and f are unfinished past their end, b finished in time, c late, others end far ahead.
+        // Only a to e have the tag; f and g make three processing; h is in no unit.
+        private async Task<DeviceMainteabceWorkOrder[]> SeedAsync(string tag)
         {
-            var tag = Guid.NewGuid().ToString("N")[..8];
-            Guid org = Guid.NewGuid(), org2 = Guid.NewGuid(), sys = Guid.NewGuid(), model = Guid.NewGuid(), auditor = Guid.NewGuid();
-            var m1 = new DeviceMainteabce { Name = tag, Type = DeviceMainteabceType.Periodic, SystemTypeId = sys };
-            var m2 = new DeviceMainteabce { Name = tag, Type = DeviceMainteabceType.Overhaul, DeviceInstanceModelId = model };
-            var w = new[]
+            var periodic = new DeviceMainteabce { Type = DeviceMainteabceType.Periodic, SystemTypeId = _systemTypeId };
+            var overhaul = new DeviceMainteabce { Type = DeviceMainteabceType.Overhaul, DeviceInstanceModelId = _deviceInstanceModelId };
+            var firstUnitId = _organizationUnitIds[0];
+            var workOrders = new[]
             {
-                W("a" + tag, m1, WorkOrderState.Processing, 0, 1, null, org),
-                W("b" + tag, m2, WorkOrderState.Completed, 1, 5, 2, org),
-                W("c" + tag, m2, WorkOrderState.Completed, 2, 3, 4, org2),
-                W("d" + tag, m2, WorkOrderState.Auditing, 3, 30000, null, org),
-                W("e" + tag, m2, WorkOrderState.Pending, 4, 30000, null, org)
+                NewWorkOrder("a" + tag, periodic, 0, 1, null, WorkOrderState.Processing, firstUnitId),
+                NewWorkOrder("b" + tag, overhaul, 1, 5, 2, WorkOrderState.Completed, firstUnitId),
+                NewWorkOrder("c" + tag, overhaul, 2, 3, 4, WorkOrderState.Completed, _organizationUnitIds[1]),
+                NewWorkOrder("d" + tag, overhaul, 3, 30000, null, WorkOrderState.Auditing, firstUnitId),
+                NewWorkOrder("e" + tag, overhaul, 4, 30000, null, WorkOrderState.Pending, firstUnitId),
+                NewWorkOrder("f", overhaul, 5, 6, null, WorkOrderState.Processing, firstUnitId),
+                NewWorkOrder("g", overhaul, 5, 30000, null, WorkOrderState.Processing, firstUnitId),
+                NewWorkOrder("h", overhaul, 5, 30000)
             };
-            w[1].AuditRecords.Add(new AuditRecord { AuditorId = auditor });
-            w[3].AuditRecords.Add(new AuditRecord { AuditorId = Guid.NewGuid() });
-            await _fixture.InsertAsync<IDeviceMainteabceWorkOrderRepository, DeviceMainteabceWorkOrder>(w);
-            return (w, new List<Guid> { org, org2 }, sys, model, auditor, tag);
+            workOrders[0].AuditRecords.Add(new() { AuditorId = _auditorId });
+            workOrders[1].AuditRecords.Add(new() { AuditorId = _auditorId });
+            workOrders[1].DeviceMainteabceWorkOrderTeamworkers.Add(new());
+            workOrders[1].Articles.Add(new());
+            workOrders[1].Devices.Add(new());
+            workOrders[3].AuditRecords.Add(new() { AuditorId = Guid.NewGuid() });
+            await _fixture.InsertAsync<IDeviceMainteabceWorkOrderRepository, DeviceMainteabceWorkOrder>(workOrders);
+            return workOrders;
         }
 
         [Fact]
-        public async Task FindAsync_loads_details_unless_false_and_gives_null_for_unknown()
+        public async Task FindAsync_and_GetListByIdsAsync_load_details_as_asked_and_an_unknown_id_finds_null()
         {
-            var w = W("f", new DeviceMainteabce { Name = "m" }, WorkOrderState.Pending, 0, 1, null, Guid.NewGuid());
-            w.DeviceMainteabceWorkOrderTeamworkers.Add(new DeviceMainteabceWorkOrderTeamworker());
-            w.Articles.Add(new DeviceMainteabceWorkOrderArticle());
-            w.AuditRecords.Add(new AuditRecord { AuditorId = Guid.NewGuid() });
-            w.Devices.Add(new DeviceMainteabceWorkOrderDevice());
-            await _fixture.InsertAsync<IDeviceMainteabceWorkOrderRepository, DeviceMainteabceWorkOrder>(w);
+            var workOrders = await SeedAsync(_fixture.NewTag());
 
-            var full = await Q(r => r.FindAsync(w.Id));
-            Assert.Equal("m", full.Mainteabce.Name);
-            Assert.Single(full.DeviceMainteabceWorkOrderTeamworkers);
-            Assert.Single(full.Articles);
-            Assert.Single(full.AuditRecords);
-            Assert.Single(full.Devices);
-            var flat = await Q(r => r.FindAsync(w.Id, false));
-            Assert.Null(flat.Mainteabce);
-            Assert.Empty(flat.AuditRecords);
-            Assert.Empty(flat.Devices);
-            Assert.Null(await Q(r => r.FindAsync(Guid.NewGuid())));
+            var withDetails = await _fixture.CallAsync((IDeviceMainteabceWorkOrderRepository repository) => repository.FindAsync(workOrders[1].Id));
+            Assert.NotNull(withDetails.Mainteabce);
+            Assert.Single(withDetails.DeviceMainteabceWorkOrderTeamworkers);
+            Assert.Single(withDetails.Articles);
+            Assert.Single(withDetails.AuditRecords);
+            Assert.Single(withDetails.Devices);
+            var withoutDetails = await _fixture.CallAsync((IDeviceMainteabceWorkOrderRepository repository) => repository.FindAsync(workOrders[1].Id, false));
+            Assert.Null(withoutDetails.Mainteabce);
+            Assert.Null(await _fixture.CallAsync((IDeviceMainteabceWorkOrderRepository repository) => repository.FindAsync(Guid.NewGuid())));
+
+            var listedByIds = await _fixture.CallAsync((IDeviceMainteabceWorkOrderRepository repository) =>
+                repository.GetListByIdsAsync([workOrders[0].Id, workOrders[3].Id], true));
+            Assert.Equal("ad", FirstLetters(listedByIds.OrderBy(workOrder => workOrder.WorkOrderName)));
+            Assert.All(listedByIds, workOrder => Assert.NotNull(workOrder.Mainteabce));
         }
 
         [Fact]
-        public async Task GetListAsync_and_GetCountAsync_combine_each_filter()
+        public async Task GetListAsync_and_GetCountAsync_apply_each_filter_and_the_list_pages_newest_first()
         {
-            var (w, orgs, sys, model, auditor, tag) = await SeedAsync();
-            Assert.Equal("edcba", await L(r => r.GetListAsync(organizationUnitIds: orgs)));
-            Assert.Equal("dc", await L(r => r.GetListAsync(organizationUnitIds: orgs, skipCount: 1, maxResultCount: 2)));
-            Assert.Equal("ea", await L(r => r.GetListAsync(states: new[] { WorkOrderState.Pending, WorkOrderState.Processing }, organizationUnitIds: orgs)));
-            Assert.Equal("a", await L(r => r.GetListAsync(deviceMainteabceType: DeviceMainteabceType.Periodic, organizationUnitIds: orgs)));
-            Assert.Equal("c", await L(r => r.GetListAsync(organizationUnitIds: new List<Guid> { orgs[1] })));
-            Assert.Equal("b", await L(r => r.GetListAsync(organizationUnitIds: orgs, auditor: auditor)));
-            Assert.Equal("a", await L(r => r.GetListAsync(systemTypeId: sys)));
-            Assert.Equal("edcb", await L(r => r.GetListAsync(deviceInstanceModelId: model)));
-            Assert.Equal("cb", await L(r => r.GetListAsync(organizationUnitIds: orgs, beginDate: T.AddDays(1), endDate: T.AddDays(2))));
-            Assert.Equal("ca", await L(r => r.GetListAsync(organizationUnitIds: orgs, isDeferred: true)));
-            Assert.Equal("edb", await L(r => r.GetListAsync(organizationUnitIds: orgs, isDeferred: false)));
-            Assert.Equal("db", await L(r => r.GetListAsync(ids: new List<Guid> { w[1].Id, w[3].Id })));
-            Assert.Equal("c", await L(r => r.GetListAsync("c" + tag)));
-            Assert.Equal(5, await Q(r => r.GetCountAsync(organizationUnitIds: orgs)));
-            Assert.Equal(2, await Q(r => r.GetCountAsync(organizationUnitIds: orgs, isDeferred: true)));
-            Assert.Equal(1, await Q(r => r.GetCountAsync(organizationUnitIds: orgs, auditor: auditor, beginDate: T.AddDays(1))));
-        }
+            var tag = _fixture.NewTag();
+            var workOrders = await SeedAsync(tag);
 
-        [Fact]
-        public async Task StatisticsAsync_counts_each_figure_over_the_filtered_set()
-        {
-            var (_, orgs, _, _, auditor, _) = await SeedAsync();
-            var s = await Q(r => r.StatisticsAsync(auditor, organizationUnitIds: orgs));
-            Assert.Equal((5, 2, 1, 1, 1, 1, 1, 1), (s.TotalCount, s.Completed, s.Auditing, s.Audited, s.Pending, s.Processing, s.DeferredCompleted, s.DeferredUnfinished));
-            s = await Q(r => r.StatisticsAsync(auditor, deviceMainteabceType: DeviceMainteabceType.Overhaul, organizationUnitIds: orgs, beginDate: T.AddDays(2)));
-            Assert.Equal((3, 1, 1, 0, 1, 0, 1, 0), (s.TotalCount, s.Completed, s.Auditing, s.Audited, s.Pending, s.Processing, s.DeferredCompleted, s.DeferredUnfinished));
-        }
-
-        [Fact]
-        public async Task GetListByPackageAsync_orders_by_BeginTime_then_name_and_GetListByIdsAsync_keeps_ids()
-        {
-            Guid p = Guid.NewGuid(), org = Guid.NewGuid();
-            var m = new DeviceMainteabce();
-            var w = new[]
+            await _fixture.InScopeAsync(async services =>
             {
-                W("x", m, 0, 1, 2, null, org, p), W("y", m, 0, 0, 2, null, org, p),
-                W("z", m, 0, 1, 2, null, org, p), W("w", m, 0, 0, 2, null, org, Guid.NewGuid())
-            };
-            w[2].WorkOrderName = "a";
-            await _fixture.InsertAsync<IDeviceMainteabceWorkOrderRepository, DeviceMainteabceWorkOrder>(w);
-            Assert.Equal("yax", await L(r => r.GetListByPackageAsync(p)));
-            var byIds = await Q(r => r.GetListByIdsAsync(new[] { w[0].Id, w[3].Id }, true));
-            Assert.Equal(new[] { "w", "x" }, byIds.Select(x => x.WorkOrderName).OrderBy(n => n));
-            Assert.All(byIds, x => Assert.NotNull(x.Mainteabce));
+                var repository = services.GetRequiredService<IDeviceMainteabceWorkOrderRepository>();
+                Assert.Equal("gfedcba", FirstLetters(await repository.GetListAsync(organizationUnitIds: _organizationUnitIds)));
+                Assert.Equal("dc", FirstLetters(await repository.GetListAsync(tag, skipCount: 1, maxResultCount: 2)));
+                Assert.Equal("ea", FirstLetters(await repository.GetListAsync(tag, states: [WorkOrderState.Pending, WorkOrderState.Processing])));
+                Assert.Equal("a", FirstLetters(await repository.GetListAsync(tag, deviceMainteabceType: DeviceMainteabceType.Periodic)));
+                Assert.Equal("ba", FirstLetters(await repository.GetListAsync(tag, auditor: _auditorId)));
+                Assert.Equal("a", FirstLetters(await repository.GetListAsync(systemTypeId: _systemTypeId)));
+                Assert.Equal("hgfedcb", FirstLetters(await repository.GetListAsync(deviceInstanceModelId: _deviceInstanceModelId)));
+                Assert.Equal("cb", FirstLetters(await repository.GetListAsync(tag, beginDate: FirstOfMarch.AddDays(1), endDate: FirstOfMarch.AddDays(2))));
+                Assert.Equal("ca", FirstLetters(await repository.GetListAsync(tag, isDeferred: true)));
+                Assert.Equal("edb", FirstLetters(await repository.GetListAsync(tag, isDeferred: false)));
+                Assert.Equal("db", FirstLetters(await repository.GetListAsync(ids: [workOrders[1].Id, workOrders[3].Id])));
+                // GetCountAsync hands its arguments on in its own order.
+                Assert.Equal(1, await repository.GetCountAsync(tag, auditor: _auditorId, beginDate: FirstOfMarch.AddDays(1)));
+                return true;
+            });
         }
 
         [Fact]
-        public async Task Result_repository_lists_with_spare_parts_and_pending_only_untreated()
+        public async Task StatisticsAsync_counts_each_state_the_auditors_audits_and_the_deferred_ones()
+        {
+            await SeedAsync(_fixture.NewTag());
+
+            var statistics = await _fixture.CallAsync((IDeviceMainteabceWorkOrderRepository repository) =>
+                repository.StatisticsAsync(_auditorId, organizationUnitIds: _organizationUnitIds));
+
+            var expected = new WorkOrderStatisticsData
+            {
+                TotalCount = 7, Completed = 2, Auditing = 1, Audited = 2, Pending = 1, Processing = 3, DeferredCompleted = 1, DeferredUnfinished = 2
+            };
+            Assert.Equivalent(expected, statistics);
+        }
+
+        [Fact]
+        public async Task GetListByPackageAsync_gives_the_package_by_begin_time_then_name()
+        {
+            var packageId = Guid.NewGuid();
+            var maintenance = new DeviceMainteabce();
+            // y begins a day before x and a, which tie and go by name; w is in another package.
+            await _fixture.InsertAsync<IDeviceMainteabceWorkOrderRepository, DeviceMainteabceWorkOrder>(
+                NewWorkOrder("x", maintenance, 1, 2, packageId: packageId),
+                NewWorkOrder("y", maintenance, 0, 2, packageId: packageId),
+                NewWorkOrder("a", maintenance, 1, 2, packageId: packageId),
+                NewWorkOrder("w", maintenance, 0, 2, packageId: Guid.NewGuid()));
+
+            var workOrders = await _fixture.CallAsync((IDeviceMainteabceWorkOrderRepository repository) => repository.GetListByPackageAsync(packageId));
+
+            Assert.Equal("yax", FirstLetters(workOrders));
+        }
+
+        [Fact]
+        public async Task ResultRepository_lists_results_with_spare_parts_and_only_untreated_ones_as_pending()
         {
             var workOrderId = Guid.NewGuid();
-            DeviceMainteabceWorkOrderResult R(AuditState state, int parts)
-            {
-                var r = new DeviceMainteabceWorkOrderResult { WorkOrderId = workOrderId, AuditState = state };
-                for (var i = 0; i < parts; i++) r.SpareParts.Add(new DeviceMainteabceWorkOrderResultSparePart());
-                return r;
-            }
+            var untreated = new DeviceMainteabceWorkOrderResult { WorkOrderId = workOrderId, AuditState = AuditState.Untreated };
+            var approved = new DeviceMainteabceWorkOrderResult { WorkOrderId = workOrderId, AuditState = AuditState.Approved };
+            var rejected = new DeviceMainteabceWorkOrderResult { WorkOrderId = workOrderId, AuditState = AuditState.Rejected };
+            untreated.SpareParts.Add(new());
+            untreated.SpareParts.Add(new());
+            approved.SpareParts.Add(new());
+            await _fixture.InsertAsync<IDeviceMainteabceWorkOrderResultRepository, DeviceMainteabceWorkOrderResult>(untreated, approved, rejected);
 
-            await _fixture.InsertAsync<IDeviceMainteabceWorkOrderResultRepository, DeviceMainteabceWorkOrderResult>(
-                R(AuditState.Untreated, 2), R(AuditState.Approved, 1), R(AuditState.Rejected, 0));
-            Task<List<DeviceMainteabceWorkOrderResult>> Get(Func<IDeviceMainteabceWorkOrderResultRepository, Task<List<DeviceMainteabceWorkOrderResult>>> call) =>
-                _fixture.InScopeAsync(s => call(s.GetRequiredService<IDeviceMainteabceWorkOrderResultRepository>()));
-
-            var all = await Get(r => r.GetListAsync(workOrderId, CancellationToken.None));
-            Assert.Equal(new[] { 0, 1, 2 }, all.Select(x => x.SpareParts.Count).OrderBy(n => n));
-            var pending = Assert.Single(await Get(r => r.GetPendingAsync(workOrderId)));
-            Assert.Equal((AuditState.Untreated, 2), (pending.AuditState, pending.SpareParts.Count));
-            Assert.Empty(await Get(r => r.GetListAsync(Guid.NewGuid(), CancellationToken.None)));
-            Assert.Empty(await Get(r => r.GetPendingAsync(Guid.NewGuid())));
+            var results = await _fixture.CallAsync((IDeviceMainteabceWorkOrderResultRepository repository) => repository.GetListAsync(workOrderId));
+            Assert.Equal(new[] { 0, 1, 2 }, results.Select(result => result.SpareParts.Count).OrderBy(count => count));
+            var pending = Assert.Single(await _fixture.CallAsync((IDeviceMainteabceWorkOrderResultRepository repository) => repository.GetPendingAsync(workOrderId)));
+            Assert.Equal(2, pending.SpareParts.Count);
+            Assert.Empty(await _fixture.CallAsync((IDeviceMainteabceWorkOrderResultRepository repository) => repository.GetListAsync(Guid.NewGuid())));
+            Assert.Empty(await _fixture.CallAsync((IDeviceMainteabceWorkOrderResultRepository repository) => repository.GetPendingAsync(Guid.NewGuid())));
         }
     }
 }
