@@ -23,7 +23,7 @@ namespace Jalrinix.DeviceManagement
 
         public override void ConfigureServices(ServiceConfigurationContext context)
         {
-            Configure<AbpDbContextOptions>(options => options.Configure(c => c.DbContextOptions.UseNpgsql(c.ConnectionString)));
+            Configure<AbpDbContextOptions>(options => options.Configure(context => context.DbContextOptions.UseNpgsql(context.ConnectionString)));
         }
     }
 
