@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Jalrinix.DeviceManagement.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Volo.Abp;
+using Volo.Abp.Domain.Entities;
 using Volo.Abp.EntityFrameworkCore;
 using Volo.Abp.Modularity;
 using Xunit;
@@ -92,6 +95,17 @@ namespace Jalrinix.DeviceManagement
         {
             Application.Shutdown();
             Application.Dispose();
+        }
+    }
+
+    public static class EntityAssert
+    {
+        /// <summary>
+        /// The listed entities are the expected ones, in the same order.
+        /// </summary>
+        public static void AssertSameIds(IEnumerable<Entity<Guid>> listed, params Entity<Guid>[] expected)
+        {
+            Assert.Equal(expected.Select(entity => entity.Id), listed.Select(entity => entity.Id));
         }
     }
 

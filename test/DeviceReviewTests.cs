@@ -1,10 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Jalrinix.DeviceManagement.DeviceReviews;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
+using static Jalrinix.DeviceManagement.EntityAssert;
 
 namespace Jalrinix.DeviceManagement
 {
@@ -125,11 +125,6 @@ namespace Jalrinix.DeviceManagement
                 GroupId = groupId,
                 DeviceReviewScopes = Enumerable.Range(0, scopeCount).Select(number => new DeviceReviewScope()).ToList()
             };
-        }
-
-        private static void AssertSameIds(IEnumerable<DeviceReview> actual, params DeviceReview[] expected)
-        {
-            Assert.Equal(expected.Select(review => review.Id), actual.Select(review => review.Id));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Jalrinix.DeviceManagement.DeviceAccessories;
@@ -9,8 +8,8 @@ using Jalrinix.DeviceManagement.Professions;
 using Jalrinix.DeviceManagement.Suppliers;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
-using Volo.Abp.Domain.Entities;
 using Xunit;
+using static Jalrinix.DeviceManagement.EntityAssert;
 
 namespace Jalrinix.DeviceManagement
 {
@@ -22,11 +21,6 @@ namespace Jalrinix.DeviceManagement
         public DeviceTests(DeviceManagementTestFixture fixture)
         {
             _fixture = fixture;
-        }
-
-        private static void AssertSameIds(IEnumerable<Entity<Guid>> found, params Entity<Guid>[] expected)
-        {
-            Assert.Equal(expected.Select(entity => entity.Id), found.Select(entity => entity.Id));
         }
 
         [Fact]

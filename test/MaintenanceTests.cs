@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Jalrinix.DeviceManagement.DeviceMainteabces;
@@ -9,6 +8,7 @@ using Jalrinix.DeviceManagement.DeviceMainteabces.Packages;
 using Jalrinix.DeviceManagement.DeviceMainteabces.Packagess;
 using Volo.Abp.Domain.Entities;
 using Xunit;
+using static Jalrinix.DeviceManagement.EntityAssert;
 
 namespace Jalrinix.DeviceManagement
 {
@@ -165,11 +165,6 @@ namespace Jalrinix.DeviceManagement
                 Assert.Equal(2, await repository.GetCountAsync(tag, started, _organizationUnitId, _systemTypeId, _deviceInstanceModelId));
                 return true;
             });
-        }
-
-        private static void AssertSameIds(IEnumerable<Entity<Guid>> listed, params Entity<Guid>[] expected)
-        {
-            Assert.Equal(expected.Select(entity => entity.Id), listed.Select(entity => entity.Id));
         }
 
         // The maintenance lies in the test's unit, system type and model unless told otherwise.
