@@ -46,6 +46,7 @@ namespace Jalrinix.DeviceManagement
                 AssertMinutes("1", await repository.GetListAsync(reasonType: FailureReasonType.Equipment, deviceCodes: new() { tag + 1, tag + 3 }));
                 AssertMinutes("2,4", await repository.GetListAsync(failureCode: modeCode));
                 AssertMinutes("1,3", await repository.GetListAsync(deviceId: deviceId, failureCode: modeCode, isNewFailure: true));
+                AssertMinutes("2,4", await repository.GetListAsync(failureCode: modeCode, isNewFailure: false));
                 AssertMinutes("3", await repository.GetListAsync(tag + 3));
                 AssertMinutes("2,3", await repository.GetListAsync(deviceId: deviceId, isNewFailure: false, beginTime: Today.AddMinutes(2), endTime: Today.AddMinutes(3)));
                 Assert.Equal(tag + 4, (await repository.GetByIdAsync(loggings[0].Id)).DeviceCode);

@@ -51,7 +51,7 @@ public class DeviceFailureLoggingEfCoreRepository : EfCoreRepository<DeviceManag
             .WhereIf(deviceId.HasValue, x => x.DeviceId == deviceId.Value)
             .WhereIf(orderId.HasValue, x => x.OrderId == orderId.Value)
             .WhereIf(reasonType.HasValue, x => x.ReasonType == reasonType.Value)
-            .WhereIf(!isNewFailure.HasValue && !failureCode.IsNullOrWhiteSpace(),x=> !string.IsNullOrWhiteSpace(x.FailureModeCode)  && x.FailureModeCode==failureCode)
+            .WhereIf(isNewFailure != true && !failureCode.IsNullOrWhiteSpace(),x=> !string.IsNullOrWhiteSpace(x.FailureModeCode)  && x.FailureModeCode==failureCode)
             .WhereIf(beginTime.HasValue,x=>x.CreationTime>=beginTime)
             .WhereIf(endTime.HasValue,x=>x.CreationTime<=endTime)
             .WhereIf(isNewFailure.HasValue&&isNewFailure.Value,x=>string.IsNullOrEmpty(x.FailureModeCode))
@@ -77,7 +77,7 @@ public class DeviceFailureLoggingEfCoreRepository : EfCoreRepository<DeviceManag
         CancellationToken cancellationToken = default)
     {
         return await (await SetFilter(filter, deviceId, orderId, reasonType,failureCode,isNewFailure,beginTime,endTime,deviceCodes,isReviewed))
-            .OrderBy(sorting ?? nameof(DeviceFailureLogging.CreationTime))
+            .OrderBy(string.IsNullOrWhiteSpace(sorting) ? nameof(DeviceFailureLogging.CreationTime) : sorting)
             .PageBy(skipCount, maxResultCount).ToListAsync(GetCancellationToken(cancellationToken));
     }
     

@@ -64,7 +64,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
 
             return await query
                 .IncludeDetails(includeDetails)
-                .OrderBy(sorting ?? nameof(DeviceMainteabce.CreationTime))
+                .OrderBy(string.IsNullOrWhiteSpace(sorting) ? nameof(DeviceMainteabce.CreationTime) : sorting)
                 .PageBy(skipCount, maxResultCount).ToListAsync(GetCancellationToken(cancellationToken));
         }
         /// <summary>
@@ -110,7 +110,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
 
             // Returns every matching plan with no paging, so the result size is bounded only by
             // the filters.
-            return await query.OrderBy(sorting ?? nameof(DeviceMainteabce.CreationTime)).ToListAsync(GetCancellationToken(cancellationToken));
+            return await query.OrderBy(string.IsNullOrWhiteSpace(sorting) ? nameof(DeviceMainteabce.CreationTime) : sorting).ToListAsync(GetCancellationToken(cancellationToken));
         }
     }
 }

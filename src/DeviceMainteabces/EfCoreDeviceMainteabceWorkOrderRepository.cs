@@ -119,7 +119,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
             // sorted result.
             var queryable = await SetFilter(filter, states, deviceMainteabceType, organizationUnitIds, systemTypeId, deviceInstanceModelId, auditor, beginDate, endDate, isDeferred, ids);
             return await queryable
-                .OrderBy(sorting ?? $"{nameof(DeviceMainteabceWorkOrder.CreationTime)} desc")
+                .OrderBy(string.IsNullOrWhiteSpace(sorting) ? $"{nameof(DeviceMainteabceWorkOrder.CreationTime)} desc" : sorting)
                 .IncludeDetails(includeDetails)
                 .PageBy(skipCount, maxResultCount)
                 .ToListAsync(GetCancellationToken(cancellationToken));

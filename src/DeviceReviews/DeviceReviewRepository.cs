@@ -113,7 +113,7 @@ namespace Jalrinix.DeviceManagement.DeviceReviews
             // name fails only when the query runs.
             return await (await SetFilter(filter, deviceId, organizationUnitName, devicePosition, state, beginTime, endTime))
                 .IncludeDetails(includeDetails)
-                .OrderBy(sorting ?? "CreationTime desc")
+                .OrderBy(string.IsNullOrWhiteSpace(sorting) ? "CreationTime desc" : sorting)
                 .PageBy(skipCount, maxResultCount)
                 .ToListAsync(GetCancellationToken(cancellationToken));
         }

@@ -126,10 +126,10 @@ namespace Jalrinix.DeviceManagement.Devices
             // The filters are applied before sorting and paging, so skipCount and maxResultCount
             // count only matching devices.
             var users = await ApplyFilter(filterText, categoryId, supplierId, userId, orgainzaitionUnitId, code, serialNnumber, status, includeDetails);
-            // Only a null sorting falls back to CreationTime; any other string is parsed by
+            // A null or blank sorting falls back to CreationTime; any other string is parsed by
             // System.Linq.Dynamic.Core at run time. With the defaults skipCount 0 and
             // maxResultCount int.MaxValue, every matching device is returned.
-            return await users.OrderBy(sorting ?? nameof(Device.CreationTime))
+            return await users.OrderBy(string.IsNullOrWhiteSpace(sorting) ? nameof(Device.CreationTime) : sorting)
                 .PageBy(skipCount, maxResultCount).ToListAsync(GetCancellationToken(cancellationToken));
         }
     }

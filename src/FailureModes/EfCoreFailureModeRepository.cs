@@ -67,7 +67,7 @@ public class EfCoreFailureModeRepository : EfCoreRepository<DeviceManagementDbCo
             .Where(x => x.EntityTypeName == entityTypeName && x.EntityId == entityId)
             .WhereIf(!filter.IsNullOrEmpty(),
                 new FailureModeFilterSpecification(filter))
-            .OrderBy(sorting ?? nameof(FailureMode.CreationTime)).PageBy(skipCount, maxResultCount)            
+            .OrderBy(string.IsNullOrWhiteSpace(sorting) ? nameof(FailureMode.CreationTime) : sorting).PageBy(skipCount, maxResultCount)            
             .ToListAsync(GetCancellationToken(cancellationToken));
     }
 

@@ -123,7 +123,7 @@ namespace Jalrinix.DeviceManagement.FaultReviewing
                 endTime,
                 measureOutPutType,
                 isHasMeasureToReduceRisk))
-                .OrderBy(sorting ?? $"{nameof(DeviceFaultReview.CreationTime)} Desc")
+                .OrderBy(string.IsNullOrWhiteSpace(sorting) ? $"{nameof(DeviceFaultReview.CreationTime)} Desc" : sorting)
                 .PageBy(skipCount, maxResultCount)
                 .ToListAsync(GetCancellationToken(cancellationToken));
         }

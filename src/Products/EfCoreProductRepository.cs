@@ -133,7 +133,7 @@ namespace Jalrinix.DeviceManagement.Products
 
 
             return await query
-                .OrderBy(sorting ?? nameof(Product.ProductTemplateId))
+                .OrderBy(string.IsNullOrWhiteSpace(sorting) ? nameof(Product.ProductTemplateId) : sorting)
                 .PageBy(skipCount, maxResultCount)
                 .IncludeDetails(includeDetails)
                 .ToListAsync(GetCancellationToken(cancellationToken));

@@ -96,7 +96,7 @@ public class EfCoreProductTreeRepository : EfCoreRepository<DeviceManagementDbCo
             .WhereIf(!filter.IsNullOrWhiteSpace(), new FilterProductTreeSpecification(filter))
             .WhereIf(!string.IsNullOrEmpty(positionNumber),
                 x => !string.IsNullOrEmpty(x.PositionNumber) && x.PositionNumber == positionNumber)
-            .OrderBy(sorting ?? nameof(ProductTree.Code)).PageBy(skipCount, maxResultCount).IncludeDetails(includeDetails)
+            .OrderBy(string.IsNullOrWhiteSpace(sorting) ? nameof(ProductTree.Code) : sorting).PageBy(skipCount, maxResultCount).IncludeDetails(includeDetails)
             .ToListAsync(GetCancellationToken(cancellationToken));
     }
 

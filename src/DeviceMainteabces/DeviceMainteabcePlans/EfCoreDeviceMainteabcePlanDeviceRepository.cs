@@ -55,7 +55,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.DeviceMainteabcePlans
     {
       var dbContext = await GetDbContextAsync();
       IQueryable<DeviceMainteabcePlan> planQuery = dbContext.DeviceMainteabcePlans.AsQueryable();
-      return await SetFilter(planQuery, await GetQueryableAsync(), planFilter, beginTime, endTime, planDeviceFilter, manageOrganizationUnitId, placeOfStorage, workCenter, state).OrderBy(sorting ?? "DeviceName").PageBy(skipCount, maxResultCount).ToListAsync();
+      return await SetFilter(planQuery, await GetQueryableAsync(), planFilter, beginTime, endTime, planDeviceFilter, manageOrganizationUnitId, placeOfStorage, workCenter, state).OrderBy(string.IsNullOrWhiteSpace(sorting) ? "DeviceName" : sorting).PageBy(skipCount, maxResultCount).ToListAsync();
     }
 
     private static IQueryable<DeviceMainteabcePlanDevice> SetFilter(

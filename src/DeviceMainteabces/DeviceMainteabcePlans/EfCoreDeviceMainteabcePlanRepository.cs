@@ -48,7 +48,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.DeviceMainteabcePlans
             return await query.CountAsync();
         }
         /// <summary>
-        /// A null sorting falls back to newest first. The sorting string is parsed by Dynamic LINQ,
+        /// A null or blank sorting falls back to newest first. The sorting string is parsed by Dynamic LINQ,
         /// so it must name real properties, e.g. "Name asc".
         /// </summary>
         public async Task<List<DeviceMainteabcePlan>> GetListAsync(
@@ -60,7 +60,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.DeviceMainteabcePlans
             // The + binds tighter than ??, so the default reads "CreationTime desc". With
             // skipCount 20 and maxResultCount 10, rows 21 to 30 are returned; the defaults return
             // every row.
-            return await query.OrderBy(sorting ?? nameof(DeviceMainteabcePlan.CreationTime) + " desc").PageBy(skipCount, maxResultCount).ToListAsync();
+            return await query.OrderBy(string.IsNullOrWhiteSpace(sorting) ? nameof(DeviceMainteabcePlan.CreationTime) + " desc" : sorting).PageBy(skipCount, maxResultCount).ToListAsync();
         }
     }
 }

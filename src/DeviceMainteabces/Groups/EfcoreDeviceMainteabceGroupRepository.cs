@@ -40,7 +40,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Groups
     {
       // Default order is by name; skipCount and maxResultCount page after sorting, so the order
       // must be fixed for pages to be stable.
-      return await SetFilter(await GetQueryableAsync(), filter, organizationUnidId, state, ids).OrderBy(sorting ?? "Name").PageBy(skipCount, maxResultCount).ToListAsync();
+      return await SetFilter(await GetQueryableAsync(), filter, organizationUnidId, state, ids).OrderBy(string.IsNullOrWhiteSpace(sorting) ? "Name" : sorting).PageBy(skipCount, maxResultCount).ToListAsync();
     }
 
     private static IQueryable<DeviceMainteabceGroup> SetFilter(

@@ -88,7 +88,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Packages
         .WhereIf(systemTypeId.HasValue, (x => x.Mainteabce.SystemTypeId.HasValue && x.Mainteabce.SystemTypeId.Value == systemTypeId.Value))
         .WhereIf(deviceInstanceModelId.HasValue, (x => x.Mainteabce.DeviceInstanceModelId.HasValue && x.Mainteabce.DeviceInstanceModelId.Value == deviceInstanceModelId.Value))
         .WhereIf(organizationUnidId.HasValue, (x => x.Mainteabce.OrganizationUnitId.HasValue && x.Mainteabce.OrganizationUnitId.Value == organizationUnidId.Value))
-        .WhereIf(!state.IsNullOrEmpty(), (x => state.Contains(x.State))).OrderBy(sorting ?? "CreationTime desc").PageBy(skipCount, maxResultCount), includeDetails).ToListAsync(GetCancellationToken(cancellationToken));
+        .WhereIf(!state.IsNullOrEmpty(), (x => state.Contains(x.State))).OrderBy(string.IsNullOrWhiteSpace(sorting) ? "CreationTime desc" : sorting).PageBy(skipCount, maxResultCount), includeDetails).ToListAsync(GetCancellationToken(cancellationToken));
     }
   }
 }
