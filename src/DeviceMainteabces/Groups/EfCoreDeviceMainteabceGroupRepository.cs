@@ -13,9 +13,9 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Groups
   /// <summary>
   /// Repository for maintenance groups; count and list share SetFilter so both see the same rows.
   /// </summary>
-  public class EfcoreDeviceMainteabceGroupRepository : EfCoreRepository<DeviceManagementDbContext, DeviceMainteabceGroup, Guid>, IDeviceMainteabceGroupRepository
+  public class EfCoreDeviceMainteabceGroupRepository : EfCoreRepository<DeviceManagementDbContext, DeviceMainteabceGroup, Guid>, IDeviceMainteabceGroupRepository
   {
-    public EfcoreDeviceMainteabceGroupRepository(IDbContextProvider<DeviceManagementDbContext> dbContextProvider)
+    public EfCoreDeviceMainteabceGroupRepository(IDbContextProvider<DeviceManagementDbContext> dbContextProvider)
       : base(dbContextProvider)
     {
     }

@@ -13,11 +13,11 @@ using Volo.Abp.EntityFrameworkCore;
 
 namespace Jalrinix.DeviceManagement.FaultReviewing
 {
-    public class EfCodeDeviceFaultReviewRepository :
+    public class EfCoreDeviceFaultReviewRepository :
         EfCoreRepository<DeviceManagementDbContext, DeviceFaultReview, Guid>,
         IDeviceFaultReviewRepository
     {
-        public EfCodeDeviceFaultReviewRepository(IDbContextProvider<DeviceManagementDbContext> dbContextProvider)
+        public EfCoreDeviceFaultReviewRepository(IDbContextProvider<DeviceManagementDbContext> dbContextProvider)
             : base(dbContextProvider)
         {
         }

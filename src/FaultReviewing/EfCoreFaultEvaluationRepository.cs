@@ -16,14 +16,14 @@ namespace Jalrinix.DeviceManagement.FaultReviewing;
 /// <summary>
 /// 故障评估（EF）仓储.
 /// </summary>
-public class EFCodeFaultEvaluationRepository : EfCoreRepository<DeviceManagementDbContext, FaultEvaluation,
+public class EfCoreFaultEvaluationRepository : EfCoreRepository<DeviceManagementDbContext, FaultEvaluation,
     Guid>, IFaultEvaluationRepository
 {
     /// <summary>
     /// The context provider supplies the DbContext of the current unit of work, so queries here
     /// share that unit's connection and transaction.
     /// </summary>
-    public EFCodeFaultEvaluationRepository(IDbContextProvider<DeviceManagementDbContext> dbContextProvider) : base(
+    public EfCoreFaultEvaluationRepository(IDbContextProvider<DeviceManagementDbContext> dbContextProvider) : base(
         dbContextProvider)
     {
     }
