@@ -149,7 +149,7 @@ namespace Jalrinix.DeviceManagement
                 Assert.NotNull(withDetails.RiskRank);
                 Assert.Equal(2, withDetails.FaultEvaluation.FaultEvaluationExecutions.Count);
                 AssertMinutes("3,2,1", await repository.GetListWithDetailsAsync(tag));
-                Assert.Empty(await repository.GetListWithDetailsAsync(tag, entityTypeNme: "Other"));
+                Assert.Empty(await repository.GetListWithDetailsAsync(tag, entityTypeName: "Other"));
                 AssertMinutes("2", await repository.GetListWithDetailsAsync(deviceId: reviews[1].DeviceId));
                 AssertMinutes("2", await repository.GetListWithDetailsAsync(entityId: tag));
                 AssertMinutes("1", await repository.GetListWithDetailsAsync(failureModeCode: tag));
@@ -157,7 +157,7 @@ namespace Jalrinix.DeviceManagement
                 AssertMinutes("2", await repository.GetListWithDetailsAsync(devicePosition: tag));
                 AssertMinutes("4", await repository.GetListWithDetailsAsync(orderCode: tag));
                 AssertMinutes("2", await repository.GetListWithDetailsAsync(tag, isReviewed: false, isAddedToFailureMode: false));
-                AssertMinutes("3,2", await repository.GetListWithDetailsAsync(entityTypeNme: tag, beginTime: Today.AddMinutes(2), endTime: Today.AddMinutes(3)));
+                AssertMinutes("3,2", await repository.GetListWithDetailsAsync(entityTypeName: tag, beginTime: Today.AddMinutes(2), endTime: Today.AddMinutes(3)));
                 AssertMinutes("2", await repository.GetListWithDetailsAsync(tag, measureOutPutType: MeasureOutPutType.Permanent));
                 AssertMinutes("1", await repository.GetListWithDetailsAsync(tag, isHasMeasureToReduceRisk: true));
                 return true;

@@ -13,7 +13,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
     {
         Task<int> GetCountAsync(
             string filter = null,
-            Guid? organizationUnidId = null,
+            Guid? organizationUnitId = null,
             Guid? systemTypeId = null,
             Guid? deviceInstanceModelId = null,
             DeviceMainteabceType? type = null,
@@ -23,7 +23,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
 
         Task<List<DeviceMainteabce>> GetListAsync(
             string filter = null,
-            Guid? organizationUnidId = null,
+            Guid? organizationUnitId = null,
             Guid? systemTypeId = null,
             Guid? deviceInstanceModelId = null,
             DeviceMainteabceType? type = null,
@@ -37,7 +37,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
 
         Task<List<DeviceMainteabce>> GetListAllAsync(
             string filter = null,
-            Guid? organizationUnidId = null,
+            Guid? organizationUnitId = null,
             Guid? systemTypeId = null,
             Guid? deviceInstanceModelId = null,
             DeviceMainteabceType? type = null,

@@ -32,7 +32,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
 
         public async Task<int> GetCountAsync(
             string filter = null,
-            Guid? organizationUnidId = null,
+            Guid? organizationUnitId = null,
             Guid? systemTypeId = null, 
             Guid? deviceInstanceModelId = null,
             DeviceMainteabceType? type = null,
@@ -41,12 +41,12 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
             CancellationToken cancellationToken = default(CancellationToken))
         {
             var query = await GetQueryableAsync();
-            query = SetFilter(query, filter, organizationUnidId, systemTypeId, deviceInstanceModelId, type, auditState, ids);
+            query = SetFilter(query, filter, organizationUnitId, systemTypeId, deviceInstanceModelId, type, auditState, ids);
             return await query.CountAsync(GetCancellationToken(cancellationToken));
         }
         public async Task<List<DeviceMainteabce>> GetListAsync(
             string filter = null,
-            Guid? organizationUnidId = null,
+            Guid? organizationUnitId = null,
             Guid? systemTypeId = null,
 
             Guid? deviceInstanceModelId = null,
@@ -60,7 +60,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
             CancellationToken cancellationToken = default(CancellationToken))
         {
             var query = await GetQueryableAsync();
-            query = SetFilter(query, filter, organizationUnidId, systemTypeId, deviceInstanceModelId, type, auditState, ids);
+            query = SetFilter(query, filter, organizationUnitId, systemTypeId, deviceInstanceModelId, type, auditState, ids);
 
             return await query
                 .IncludeDetails(includeDetails)
@@ -73,7 +73,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
         /// </summary>
         private static IQueryable<DeviceMainteabce> SetFilter(IQueryable<DeviceMainteabce> query,
             string filter = null,
-          Guid? organizationUnidId = null,
+          Guid? organizationUnitId = null,
             Guid? systemTypeId = null,
           Guid? deviceInstanceModelId = null,
           DeviceMainteabceType? type = null,
@@ -82,7 +82,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
         {
             return query
                 .WhereIf(!filter.IsNullOrEmpty(), new DeviceMainteabceFilterSpecification(filter).ToExpression())
-    .WhereIf(organizationUnidId.HasValue, x => x.OrganizationUnitId.HasValue && x.OrganizationUnitId == organizationUnidId.Value)
+    .WhereIf(organizationUnitId.HasValue, x => x.OrganizationUnitId.HasValue && x.OrganizationUnitId == organizationUnitId.Value)
     .WhereIf(systemTypeId.HasValue, x => x.SystemTypeId.HasValue && x.SystemTypeId == systemTypeId.Value)
                 .WhereIf(deviceInstanceModelId.HasValue, x => x.DeviceInstanceModelId.HasValue && x.DeviceInstanceModelId == deviceInstanceModelId)
                 .WhereIf(type.HasValue, x => x.Type == type.Value)
@@ -93,7 +93,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
         public async Task<List<DeviceMainteabce>> GetListAllAsync(
             string filter = null,
             
-            Guid? organizationUnidId = null,
+            Guid? organizationUnitId = null,
             Guid? systemTypeId = null,
             Guid? deviceInstanceModelId = null,
             DeviceMainteabceType? type = null,
@@ -105,7 +105,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
             var query = await GetQueryableAsync();
             // No id list is passed here, so the review-state filter always applies when auditState
             // is set.
-            query = SetFilter(query, filter, organizationUnidId, systemTypeId, deviceInstanceModelId, type, auditState)
+            query = SetFilter(query, filter, organizationUnitId, systemTypeId, deviceInstanceModelId, type, auditState)
                 .IncludeDetails(includeDetails);
 
             // Returns every matching plan with no paging, so the result size is bounded only by

@@ -37,12 +37,12 @@ namespace Jalrinix.DeviceManagement.Devices
         {
             // The list and the count share ApplyFilter, so a page and its total always agree on
             // which rows match.
-            var users = ApplyFilter(await GetQueryableAsync(), filterText, parentId);
+            var categories = ApplyFilter(await GetQueryableAsync(), filterText, parentId);
             // A null, empty or whitespace-only sorting falls back to the default sort. Any other
             // string is parsed at run time by System.Linq.Dynamic.Core, so it must name real
             // DeviceCategory members. PageBy skips skipCount rows and then takes maxResultCount,
             // so with the defaults (0 and int.MaxValue) the whole filtered set is returned.
-            return await users.OrderBy(string.IsNullOrWhiteSpace(sorting) ?
+            return await categories.OrderBy(string.IsNullOrWhiteSpace(sorting) ?
                 CategoryConsts.GetDefaultSorting(false) : sorting)
                 .PageBy(skipCount, maxResultCount).ToListAsync(cancellationToken);
         }

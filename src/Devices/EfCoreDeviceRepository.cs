@@ -28,7 +28,7 @@ namespace Jalrinix.DeviceManagement.Devices
         /// <param name="categoryId">分类ID</param>
         /// <param name="supplierId">供应商ID</param>
         /// <param name="userId">负责人ID</param>
-        /// <param name="orgainzaitionUnitId">机构ID</param>
+        /// <param name="organizationUnitId">机构ID</param>
         /// <param name="code">编码</param>
         /// <param name="serialNnumber">序列号</param>
         /// <param name="status">状态</param>
@@ -39,7 +39,7 @@ namespace Jalrinix.DeviceManagement.Devices
                 Guid? categoryId = null,
                 Guid? supplierId = null,
                 Guid? userId = null,
-                Guid? orgainzaitionUnitId = null,
+                Guid? organizationUnitId = null,
                 string code = null,
                 string serialNnumber = null,
                 DeviceStatus? status = null,
@@ -56,7 +56,7 @@ namespace Jalrinix.DeviceManagement.Devices
                 .WhereIf(categoryId.HasValue, x => x.CategoryId.HasValue && x.CategoryId.Value == categoryId.Value)
                 .WhereIf(supplierId.HasValue, x => x.SupplierId.HasValue && x.SupplierId.Value == supplierId.Value)
                 .WhereIf(userId.HasValue, x => x.DutyOfficerId.HasValue && x.DutyOfficerId.Value == userId.Value)
-                .WhereIf(orgainzaitionUnitId.HasValue, x => x.OrganizationUnitId.HasValue && x.OrganizationUnitId.Value == orgainzaitionUnitId.Value)
+                .WhereIf(organizationUnitId.HasValue, x => x.OrganizationUnitId.HasValue && x.OrganizationUnitId.Value == organizationUnitId.Value)
                 .WhereIf(!code.IsNullOrEmpty(), x => x.Code == code)
                 .WhereIf(!serialNnumber.IsNullOrEmpty(), x => !string.IsNullOrEmpty(x.SerialNnumber) && x.SerialNnumber == serialNnumber)
                 .WhereIf(status.HasValue, x => (int?)x.Status == (int?)status);
@@ -72,7 +72,7 @@ namespace Jalrinix.DeviceManagement.Devices
         /// <param name="categoryId">分类ID</param>
         /// <param name="supplierId">供应商ID</param>
         /// <param name="userId">负责人ID</param>
-        /// <param name="orgainzaitionUnitId">机构ID</param>
+        /// <param name="organizationUnitId">机构ID</param>
         /// <param name="code">编码</param>
         /// <param name="serialNnumber">序列号</param>
         /// <param name="status">状态</param>
@@ -82,14 +82,14 @@ namespace Jalrinix.DeviceManagement.Devices
             Guid? categoryId = null,
             Guid? supplierId = null,
             Guid? userId = null,
-            Guid? orgainzaitionUnitId = null,
+            Guid? organizationUnitId = null,
             string code = null,
             string serialNnumber = null,
             DeviceStatus? status = null,
             CancellationToken cancellationToken = default)
         {
             // includeDetails is left at false because a count needs no related data loaded.
-            return await (await ApplyFilter(filterText, categoryId, supplierId, userId, orgainzaitionUnitId, code, serialNnumber, status))
+            return await (await ApplyFilter(filterText, categoryId, supplierId, userId, organizationUnitId, code, serialNnumber, status))
                 .CountAsync(GetCancellationToken(cancellationToken));
         }
         /// <summary>
@@ -99,7 +99,7 @@ namespace Jalrinix.DeviceManagement.Devices
         /// <param name="categoryId">分类ID</param>
         /// <param name="supplierId">供应商ID</param>
         /// <param name="userId">负责人ID</param>
-        /// <param name="orgainzaitionUnitId">机构ID</param>
+        /// <param name="organizationUnitId">机构ID</param>
         /// <param name="code">编码</param>
         /// <param name="serialNnumber">序列号</param>
         /// <param name="status">状态</param>
@@ -113,7 +113,7 @@ namespace Jalrinix.DeviceManagement.Devices
             Guid? categoryId = null,
             Guid? supplierId = null,
             Guid? userId = null,
-            Guid? orgainzaitionUnitId = null,
+            Guid? organizationUnitId = null,
             string code = null,
             string serialNnumber = null,
             DeviceStatus? status = null,
@@ -125,11 +125,11 @@ namespace Jalrinix.DeviceManagement.Devices
         {
             // The filters are applied before sorting and paging, so skipCount and maxResultCount
             // count only matching devices.
-            var users = await ApplyFilter(filterText, categoryId, supplierId, userId, orgainzaitionUnitId, code, serialNnumber, status, includeDetails);
+            var devices = await ApplyFilter(filterText, categoryId, supplierId, userId, organizationUnitId, code, serialNnumber, status, includeDetails);
             // A null or blank sorting falls back to CreationTime; any other string is parsed by
             // System.Linq.Dynamic.Core at run time. With the defaults skipCount 0 and
             // maxResultCount int.MaxValue, every matching device is returned.
-            return await users.OrderBy(string.IsNullOrWhiteSpace(sorting) ? nameof(Device.CreationTime) : sorting)
+            return await devices.OrderBy(string.IsNullOrWhiteSpace(sorting) ? nameof(Device.CreationTime) : sorting)
                 .PageBy(skipCount, maxResultCount).ToListAsync(GetCancellationToken(cancellationToken));
         }
     }

@@ -57,7 +57,7 @@ namespace Jalrinix.DeviceManagement.FaultReviewing
             string filter = null,
             Guid? deviceId = null,
             string entityId = null,
-            string entityTypeNme = null,
+            string entityTypeName = null,
             string failureModeCode = null,
             Guid? manageOrganizationUnitId = null,
             string devicePosition = null,
@@ -75,7 +75,7 @@ namespace Jalrinix.DeviceManagement.FaultReviewing
             return await (await CreateQueryWithDetailAsync(filter,
                 deviceId,
                 entityId,
-                entityTypeNme,
+                entityTypeName,
                 failureModeCode,
                 manageOrganizationUnitId,
                 devicePosition,
@@ -93,7 +93,7 @@ namespace Jalrinix.DeviceManagement.FaultReviewing
             (string filter = null,
             Guid? deviceId = null,
             string entityId = null,
-            string entityTypeNme = null,
+            string entityTypeName = null,
             string failureModeCode = null,
             Guid? manageOrganizationUnitId = null,
             string devicePosition = null,
@@ -112,7 +112,7 @@ namespace Jalrinix.DeviceManagement.FaultReviewing
             return await (await CreateQueryWithDetailAsync(filter,
                 deviceId,
                 entityId,
-                entityTypeNme,
+                entityTypeName,
                 failureModeCode,
                 manageOrganizationUnitId,
                 devicePosition,
@@ -132,7 +132,7 @@ namespace Jalrinix.DeviceManagement.FaultReviewing
             string filter = null,
             Guid? deviceId = null,
             string entityId = null,
-            string entityTypeNme = null,
+            string entityTypeName = null,
             string failureModeCode = null,
             Guid? manageOrganizationUnitId = null,
             string devicePosition = null,
@@ -154,7 +154,7 @@ namespace Jalrinix.DeviceManagement.FaultReviewing
                     (!string.IsNullOrWhiteSpace(x.DeviceDescription) && x.DeviceDescription.Contains(filter)))
                 .WhereIf(deviceId != null, x => x.DeviceId == deviceId.Value)
                 .WhereIf(!entityId.IsNullOrWhiteSpace(), x => x.EntityId == entityId)
-                .WhereIf(!entityTypeNme.IsNullOrWhiteSpace(), x => x.EntityTypeName == entityTypeNme)
+                .WhereIf(!entityTypeName.IsNullOrWhiteSpace(), x => x.EntityTypeName == entityTypeName)
                 .WhereIf(!failureModeCode.IsNullOrWhiteSpace(), x => x.FailureModeCode == failureModeCode)
                 .WhereIf(manageOrganizationUnitId != null, x => x.ManageOrganizationUnitId == manageOrganizationUnitId)
                 .WhereIf(!devicePosition.IsNullOrWhiteSpace(), x => x.DevicePosition == devicePosition)

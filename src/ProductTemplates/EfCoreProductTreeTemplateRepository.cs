@@ -80,8 +80,8 @@ namespace Jalrinix.DeviceManagement.ProductTemplates
             }
 
             // Each step up costs one database query, so a tree with depth n needs n queries.
-            var patent = await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.Id == productTreeTemplate.ParentId.Value);
-            return await FindProductByTreeAsync(patent);
+            var parent = await (await GetQueryableAsync()).FirstOrDefaultAsync(x => x.Id == productTreeTemplate.ParentId.Value);
+            return await FindProductByTreeAsync(parent);
         }
 
         /// <summary>
@@ -97,20 +97,20 @@ namespace Jalrinix.DeviceManagement.ProductTemplates
             var result = new List<ProductTreeTemplate>();
             // Only nodes that have a parent can match, so top nodes are never returned as
             // children.
-            var o = await (await GetQueryableAsync()).Where(x => x.ParentId.HasValue && x.ParentId.Value == parentId)
+            var children = await (await GetQueryableAsync()).Where(x => x.ParentId.HasValue && x.ParentId.Value == parentId)
                 .ToListAsync(GetCancellationToken(cancellationToken));
-            result.AddRange(o);
+            result.AddRange(children);
             // Without recursion only the direct children are returned.
             if (!recursive)
             {
-                return o;
+                return children;
             }
 
-            if (o.Any())
+            if (children.Any())
             {
                 // Depth first: each child's whole subtree is added after all direct children, with
                 // one query per node visited.
-                foreach (var productTreeTemplate in o)
+                foreach (var productTreeTemplate in children)
                 {
                     var childs = await GetChildrenAsync(productTreeTemplate.Id, recursive, cancellationToken);
                     result.AddRange(childs);
@@ -175,10 +175,10 @@ namespace Jalrinix.DeviceManagement.ProductTemplates
         {
             // GetAsync throws when the id is missing, so no list is built for an unknown node.
             var treeTemplate = await GetAsync(id);
-            var childrens = await GetChildrenAsync(id, recursive, cancellationToken);
+            var children = await GetChildrenAsync(id, recursive, cancellationToken);
             // The requested node is always placed first, ahead of its children.
-            childrens.AddFirst(treeTemplate);
-            return childrens;
+            children.AddFirst(treeTemplate);
+            return children;
         }
     }
 }

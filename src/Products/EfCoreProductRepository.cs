@@ -165,8 +165,8 @@ namespace Jalrinix.DeviceManagement.Products
             {
                 // A missing parent ends the walk without adding anything, because of the null
                 // check above.
-                var partent = await dbContext.ProductTrees.FirstOrDefaultAsync(x => x.Id == tree.ParentId);
-                await SearchTopTree(topTrees, partent);
+                var parent = await dbContext.ProductTrees.FirstOrDefaultAsync(x => x.Id == tree.ParentId);
+                await SearchTopTree(topTrees, parent);
             }
         }
 

@@ -123,12 +123,12 @@ public class EfCoreProductTreeRepository : EfCoreRepository<DeviceManagementDbCo
     public async Task<List<ProductTree>> GetWithChildrenAsync(Guid id, bool recursive = false,
         CancellationToken cancellationToken = default)
     {
-        var treeTemplate = await GetAsync(id);
+        var tree = await GetAsync(id);
 
         var children = await GetChildrenAsync(id, recursive, cancellationToken);
 
         // Puts the root node ahead of its descendants in the returned list.
-        children.AddFirst(treeTemplate);
+        children.AddFirst(tree);
 
         return children;
     }

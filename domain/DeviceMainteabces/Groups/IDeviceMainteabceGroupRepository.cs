@@ -12,13 +12,13 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Groups
     {
         Task<int> GetCountAsync(
             string filter = null,
-            Guid? organizationUnidId = null,
+            Guid? organizationUnitId = null,
             DeviceMainteabceGroupState? state = null,
             List<Guid> ids = null);
 
         Task<List<DeviceMainteabceGroup>> GetListAsync(
             string filter = null,
-            Guid? organizationUnidId = null,
+            Guid? organizationUnitId = null,
             DeviceMainteabceGroupState? state = null,
             List<Guid> ids = null,
             string sorting = null,

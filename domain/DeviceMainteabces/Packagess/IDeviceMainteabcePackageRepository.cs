@@ -21,7 +21,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Packagess
         Task<int> GetCountAsync(
             string filter = null,
             DeviceMainteabcePackageState[] state = null,
-            Guid? organizationUnidId = null,
+            Guid? organizationUnitId = null,
             Guid? systemTypeId = null,
             Guid? deviceInstanceModelId = null,
             CancellationToken cancellationToken = default(CancellationToken));
@@ -29,7 +29,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Packagess
         Task<List<DeviceMainteabcePackage>> GetListAsync(
             string filter = null,
             DeviceMainteabcePackageState[] state = null,
-            Guid? organizationUnidId = null,
+            Guid? organizationUnitId = null,
             Guid? systemTypeId = null,
             Guid? deviceInstanceModelId = null,
             string sorting = null,

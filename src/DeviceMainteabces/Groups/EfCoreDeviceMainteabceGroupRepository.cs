@@ -22,16 +22,16 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Groups
 
     public async Task<int> GetCountAsync(
       string filter = null,
-      Guid? organizationUnidId = null,
+      Guid? organizationUnitId = null,
       DeviceMainteabceGroupState? state = null,
       List<Guid> ids = null)
     {
-      return await SetFilter(await GetQueryableAsync(), filter, organizationUnidId, state, ids).CountAsync();
+      return await SetFilter(await GetQueryableAsync(), filter, organizationUnitId, state, ids).CountAsync();
     }
 
     public async Task<List<DeviceMainteabceGroup>> GetListAsync(
       string filter = null,
-      Guid? organizationUnidId = null,
+      Guid? organizationUnitId = null,
       DeviceMainteabceGroupState? state = null,
       List<Guid> ids = null,
       string sorting = null,
@@ -40,20 +40,20 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Groups
     {
       // Default order is by name; skipCount and maxResultCount page after sorting, so the order
       // must be fixed for pages to be stable.
-      return await SetFilter(await GetQueryableAsync(), filter, organizationUnidId, state, ids).OrderBy(string.IsNullOrWhiteSpace(sorting) ? "Name" : sorting).PageBy(skipCount, maxResultCount).ToListAsync();
+      return await SetFilter(await GetQueryableAsync(), filter, organizationUnitId, state, ids).OrderBy(string.IsNullOrWhiteSpace(sorting) ? "Name" : sorting).PageBy(skipCount, maxResultCount).ToListAsync();
     }
 
     private static IQueryable<DeviceMainteabceGroup> SetFilter(
       IQueryable<DeviceMainteabceGroup> query,
       string filter = null,
-      Guid? organizationUnidId = null,
+      Guid? organizationUnitId = null,
       DeviceMainteabceGroupState? state = null,
       List<Guid> ids = null)
     {
       // When ids is supplied the state filter is dropped and only the listed ids are kept. An
       // empty, non-null list therefore matches nothing.
       return query.WhereIf(!filter.IsNullOrEmpty(), (x => x.Name.Contains(filter)))
-        .WhereIf(organizationUnidId.HasValue, (x => x.OrganizationUnitId.HasValue && x.OrganizationUnitId.Value == organizationUnidId.Value))
+        .WhereIf(organizationUnitId.HasValue, (x => x.OrganizationUnitId.HasValue && x.OrganizationUnitId.Value == organizationUnitId.Value))
         .WhereIf(state.HasValue && ids == null, (x => x.State == state.Value))
         .WhereIf(ids != null, (x => ids.Contains(x.Id)));
     }

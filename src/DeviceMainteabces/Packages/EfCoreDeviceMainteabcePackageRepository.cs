@@ -57,7 +57,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Packages
     public async Task<int> GetCountAsync(
       string filter = null,
       DeviceMainteabcePackageState[] state = null,
-      Guid? organizationUnidId = null,
+      Guid? organizationUnitId = null,
       Guid? systemTypeId = null,
       Guid? deviceInstanceModelId = null,
       CancellationToken cancellationToken = default (CancellationToken))
@@ -67,13 +67,13 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Packages
         .WhereIf(!state.IsNullOrEmpty(), (x => state.Contains(x.State)))
         .WhereIf(systemTypeId.HasValue, (x => x.Mainteabce.SystemTypeId.HasValue && x.Mainteabce.SystemTypeId.Value == systemTypeId.Value))
         .WhereIf(deviceInstanceModelId.HasValue, (x => x.Mainteabce.DeviceInstanceModelId.HasValue && x.Mainteabce.DeviceInstanceModelId.Value == deviceInstanceModelId.Value))
-        .WhereIf(organizationUnidId.HasValue, (x => x.Mainteabce.OrganizationUnitId.HasValue && x.Mainteabce.OrganizationUnitId.Value == organizationUnidId.Value)).CountAsync(GetCancellationToken(cancellationToken));
+        .WhereIf(organizationUnitId.HasValue, (x => x.Mainteabce.OrganizationUnitId.HasValue && x.Mainteabce.OrganizationUnitId.Value == organizationUnitId.Value)).CountAsync(GetCancellationToken(cancellationToken));
     }
 
     public async Task<List<DeviceMainteabcePackage>> GetListAsync(
       string filter = null,
       DeviceMainteabcePackageState[] state = null,
-      Guid? organizationUnidId = null,
+      Guid? organizationUnitId = null,
       Guid? systemTypeId = null,
       Guid? deviceInstanceModelId = null,
       string sorting = null,
@@ -87,7 +87,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Packages
       return await DeviceMainteabcePackageQueryExtensions.IncludeDetails((await GetQueryableAsync()).WhereIf(!filter.IsNullOrEmpty(), (x => x.Mainteabce.Name.Contains(filter)))
         .WhereIf(systemTypeId.HasValue, (x => x.Mainteabce.SystemTypeId.HasValue && x.Mainteabce.SystemTypeId.Value == systemTypeId.Value))
         .WhereIf(deviceInstanceModelId.HasValue, (x => x.Mainteabce.DeviceInstanceModelId.HasValue && x.Mainteabce.DeviceInstanceModelId.Value == deviceInstanceModelId.Value))
-        .WhereIf(organizationUnidId.HasValue, (x => x.Mainteabce.OrganizationUnitId.HasValue && x.Mainteabce.OrganizationUnitId.Value == organizationUnidId.Value))
+        .WhereIf(organizationUnitId.HasValue, (x => x.Mainteabce.OrganizationUnitId.HasValue && x.Mainteabce.OrganizationUnitId.Value == organizationUnitId.Value))
         .WhereIf(!state.IsNullOrEmpty(), (x => state.Contains(x.State))).OrderBy(string.IsNullOrWhiteSpace(sorting) ? "CreationTime desc" : sorting).PageBy(skipCount, maxResultCount), includeDetails).ToListAsync(GetCancellationToken(cancellationToken));
     }
   }
