@@ -145,7 +145,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces
                 .IncludeDetails()
                 .WhereIf(beginDate.HasValue, x => x.BeginTime >= beginDate.Value)
                 .WhereIf(endDate.HasValue, x => x.BeginTime <= endDate.Value)
-                .WhereIf(deviceMainteabceType.HasValue, x => (int)x.Mainteabce.Type == (int)deviceMainteabceType)
+                .WhereIf(deviceMainteabceType.HasValue, x => x.Mainteabce.Type == deviceMainteabceType)
                 .WhereIf(systemTypeId.HasValue, x => x.Mainteabce.SystemTypeId.HasValue && x.Mainteabce.SystemTypeId.Value == systemTypeId.Value)
                 .WhereIf(deviceInstanceModelId.HasValue, x => x.Mainteabce.DeviceInstanceModelId.HasValue && x.Mainteabce.DeviceInstanceModelId.Value == deviceInstanceModelId.Value)
                 .WhereIf(!filter.IsNullOrEmpty(), new WorkOrderFilterSpecification(filter))

@@ -48,8 +48,7 @@ namespace Jalrinix.DeviceManagement.Devices
             // Each WhereIf narrows the query with AND. For example, a categoryId and a status
             // together return only devices that meet both. The HasValue checks mean that, once an
             // id is given, devices whose matching column is null are never returned. Code and
-            // serial number use exact equality, not substring matching. The status is compared
-            // through int? casts of the enum values.
+            // serial number use exact equality, not substring matching.
             var query = (await GetQueryableAsync())
                 .IncludeDetails(includeDetails)
                 .Where(new FilterDeviceSpecification(filterText))
@@ -59,7 +58,7 @@ namespace Jalrinix.DeviceManagement.Devices
                 .WhereIf(organizationUnitId.HasValue, x => x.OrganizationUnitId.HasValue && x.OrganizationUnitId.Value == organizationUnitId.Value)
                 .WhereIf(!code.IsNullOrEmpty(), x => x.Code == code)
                 .WhereIf(!serialNnumber.IsNullOrEmpty(), x => !string.IsNullOrEmpty(x.SerialNnumber) && x.SerialNnumber == serialNnumber)
-                .WhereIf(status.HasValue, x => (int?)x.Status == (int?)status);
+                .WhereIf(status.HasValue, x => x.Status == status);
                 // The query is returned without being run, so callers can still add counting,
                 // sorting or paging before it goes to the database.
                 return query;

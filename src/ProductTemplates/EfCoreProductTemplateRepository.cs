@@ -7,12 +7,8 @@ using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
 using Jalrinix.DeviceManagement.ProductTemplates;
 using System.Linq;
-using Jalrinix.DeviceManagement.EntityFrameworkCore;
-using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
 using Volo.Abp;
-using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
-using Volo.Abp.EntityFrameworkCore;
 using System.Linq.Dynamic.Core;
 using System;
 

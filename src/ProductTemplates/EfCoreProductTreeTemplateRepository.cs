@@ -7,7 +7,6 @@ using Microsoft.EntityFrameworkCore;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
 using Jalrinix.DeviceManagement.ProductTemplates;
-using Jalrinix.DeviceManagement.EntityFrameworkCore;
 using System;
 
 namespace Jalrinix.DeviceManagement.ProductTemplates

@@ -6,11 +6,7 @@ using Microsoft.EntityFrameworkCore;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
 using System.Linq;
-using Jalrinix.DeviceManagement.EntityFrameworkCore;
-using Microsoft.EntityFrameworkCore;
 using Volo.Abp;
-using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
-using Volo.Abp.EntityFrameworkCore;
 using System;
 
 namespace Jalrinix.DeviceManagement.Products

@@ -177,13 +177,12 @@ namespace Jalrinix.DeviceManagement.Products
         /// </summary>
         private async Task<IQueryable<Product>> SetFilter(string filter = null, string positionNumber = null, Guid? productTemplateId = default)
         {
-            var query = (await GetQueryableAsync())
+            return (await GetQueryableAsync())
                 .WhereIf(productTemplateId.HasValue,
                     x => x.ProductTemplateId.HasValue && x.ProductTemplateId == productTemplateId.Value)
                 .WhereIf(!string.IsNullOrWhiteSpace(filter), new FilterProductSpecification(filter).ToExpression())
                 .WhereIf(!string.IsNullOrEmpty(positionNumber),
                     x => !string.IsNullOrEmpty(x.PositionNumber) && x.PositionNumber == positionNumber);
-            return query;
         }
     }
 }

@@ -6,7 +6,6 @@ using Jalrinix.DeviceManagement.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
 using Volo.Abp.EntityFrameworkCore;
-using Jalrinix.DeviceManagement.EntityFrameworkCore;
 
 namespace Jalrinix.DeviceManagement.Products
 {

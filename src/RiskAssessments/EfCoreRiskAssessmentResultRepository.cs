@@ -8,9 +8,7 @@ using Microsoft.EntityFrameworkCore;
 using Volo.Abp;
 using Volo.Abp.EntityFrameworkCore;
  
-using Volo.Abp.EntityFrameworkCore;
 using Volo.Abp.Domain.Repositories.EntityFrameworkCore;
-using Volo.Abp.EntityFrameworkCore;
 using Jalrinix.DeviceManagement.EntityFrameworkCore;
 
 namespace Jalrinix.DeviceManagement.RiskAssessments

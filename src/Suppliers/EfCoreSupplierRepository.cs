@@ -41,7 +41,7 @@ namespace Jalrinix.DeviceManagement.Suppliers
             var query = ApplyFilter(await GetQueryableAsync(), filterText, name, alias, city, address, contact, email, isAbroad, description);
             // A blank sorting string falls back to the default supplier order; otherwise the text
             // is parsed as a dynamic LINQ ordering, so an unknown property name throws.
-            query = string.IsNullOrWhiteSpace(sorting) ? query.OrderBy(SupplierConsts.GetDefaultSorting((false))) : query.OrderBy(sorting);
+            query = string.IsNullOrWhiteSpace(sorting) ? query.OrderBy(SupplierConsts.GetDefaultSorting(false)) : query.OrderBy(sorting);
             // Ordering comes before paging so that skip and take act on a stable sequence. The
             // default maxResultCount of int.MaxValue returns every match.
             return await query.PageBy(skipCount, maxResultCount).ToListAsync(cancellationToken);

@@ -31,6 +31,6 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.DeviceMainteabcePlans
             DeviceMainteabcePlanDeviceState? state,
             string sorting,
             int skipCount = 0,
-            int maxResultCount = 2147483647);
+            int maxResultCount = int.MaxValue);
     }
 }

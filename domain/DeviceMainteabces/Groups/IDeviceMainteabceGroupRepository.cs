@@ -23,6 +23,6 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Groups
             List<Guid> ids = null,
             string sorting = null,
             int skipCount = 0,
-            int maxResultCount = 2147483647);
+            int maxResultCount = int.MaxValue);
     }
 }

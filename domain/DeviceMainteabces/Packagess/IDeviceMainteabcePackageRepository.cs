@@ -34,7 +34,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Packagess
             Guid? deviceInstanceModelId = null,
             string sorting = null,
             int skipCount = 0,
-            int maxResultCount = 2147483647,
+            int maxResultCount = int.MaxValue,
             bool includeDetails = true,
             CancellationToken cancellationToken = default(CancellationToken));
     }

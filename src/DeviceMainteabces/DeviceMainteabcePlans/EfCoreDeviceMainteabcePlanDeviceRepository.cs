@@ -51,7 +51,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.DeviceMainteabcePlans
       DeviceMainteabcePlanDeviceState? state,
       string sorting,
       int skipCount = 0,
-      int maxResultCount = 2147483647)
+      int maxResultCount = int.MaxValue)
     {
       var dbContext = await GetDbContextAsync();
       IQueryable<DeviceMainteabcePlan> planQuery = dbContext.DeviceMainteabcePlans.AsQueryable();

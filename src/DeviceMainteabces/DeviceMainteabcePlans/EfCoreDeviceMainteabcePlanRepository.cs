@@ -27,14 +27,13 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.DeviceMainteabcePlans
         {
             // The begin and end times are both inclusive on CreationTime. A plan created exactly
             // at endTime is kept.
-            var query = (await GetQueryableAsync()).
+            return (await GetQueryableAsync()).
                 WhereIf(!filter.IsNullOrWhiteSpace(), x => x.Name.Contains(filter)).
                 WhereIf(beginTime.HasValue, x => x.CreationTime >= beginTime.Value).
                 WhereIf(endTime.HasValue, x => x.CreationTime <= endTime.Value).
                 WhereIf(isPublish.HasValue, x => x.IsPublish == isPublish.Value).
-                WhereIf(state.HasValue && ids==null, x => (int)x.State == (int)state.Value).
-                WhereIf(ids != null, x => ids.Contains(x.Id) && (int)x.State > 1);
-            return query;
+                WhereIf(state.HasValue && ids==null, x => x.State == state.Value).
+                WhereIf(ids != null, x => ids.Contains(x.Id) && x.State > DeviceMainteabcePlanState.Published);
         }
         /// <summary>
         /// Takes the same arguments as GetListAsync without paging, so a caller can pair the total
@@ -57,7 +56,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.DeviceMainteabcePlans
             string sorting = null, int skipCount = 0, int maxResultCount = int.MaxValue)
         {
             var query = await CreateGetListFilterQueryableAsync(filter, beginTime, endTime, isPublish, state, ids);
-            // The + binds tighter than ??, so the default reads "CreationTime desc". With
+            // The default order reads "CreationTime desc". With
             // skipCount 20 and maxResultCount 10, rows 21 to 30 are returned; the defaults return
             // every row.
             return await query.OrderBy(string.IsNullOrWhiteSpace(sorting) ? nameof(DeviceMainteabcePlan.CreationTime) + " desc" : sorting).PageBy(skipCount, maxResultCount).ToListAsync();

@@ -36,7 +36,7 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Groups
       List<Guid> ids = null,
       string sorting = null,
       int skipCount = 0,
-      int maxResultCount = 2147483647)
+      int maxResultCount = int.MaxValue)
     {
       // Default order is by name; skipCount and maxResultCount page after sorting, so the order
       // must be fixed for pages to be stable.
@@ -52,10 +52,10 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Groups
     {
       // When ids is supplied the state filter is dropped and only the listed ids are kept. An
       // empty, non-null list therefore matches nothing.
-      return query.WhereIf(!filter.IsNullOrEmpty(), (x => x.Name.Contains(filter)))
-        .WhereIf(organizationUnitId.HasValue, (x => x.OrganizationUnitId.HasValue && x.OrganizationUnitId.Value == organizationUnitId.Value))
-        .WhereIf(state.HasValue && ids == null, (x => x.State == state.Value))
-        .WhereIf(ids != null, (x => ids.Contains(x.Id)));
+      return query.WhereIf(!filter.IsNullOrEmpty(), x => x.Name.Contains(filter))
+        .WhereIf(organizationUnitId.HasValue, x => x.OrganizationUnitId.HasValue && x.OrganizationUnitId.Value == organizationUnitId.Value)
+        .WhereIf(state.HasValue && ids == null, x => x.State == state.Value)
+        .WhereIf(ids != null, x => ids.Contains(x.Id));
     }
   }
 }

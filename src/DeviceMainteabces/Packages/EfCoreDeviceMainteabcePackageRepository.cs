@@ -31,10 +31,10 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Packages
     {
       // IncludeDetails is applied before the id lookup, so includeDetails decides whether related
       // data comes back with the single package.
-      DeviceMainteabcePackage deviceMainteabcePackage = await DeviceMainteabcePackageQueryExtensions.IncludeDetails((await GetQueryableAsync()), includeDetails).FirstOrDefaultAsync(x => x.Id == id, GetCancellationToken(cancellationToken));
+      DeviceMainteabcePackage deviceMainteabcePackage = await (await GetQueryableAsync()).IncludeDetails(includeDetails).FirstOrDefaultAsync(x => x.Id == id, GetCancellationToken(cancellationToken));
       // A missing id throws EntityNotFoundException instead of returning null, unlike FindAsync.
       if (deviceMainteabcePackage == null)
-        throw new Volo.Abp.Domain.Entities.EntityNotFoundException(typeof (DeviceMainteabcePackage), (object) id);
+        throw new Volo.Abp.Domain.Entities.EntityNotFoundException(typeof(DeviceMainteabcePackage), id);
       return deviceMainteabcePackage;
     }
 
@@ -63,11 +63,11 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Packages
       CancellationToken cancellationToken = default (CancellationToken))
     {
       // The text filter matches the maintenance name only, not fields on the package itself.
-      return await (await GetQueryableAsync()).WhereIf(!filter.IsNullOrEmpty(), (x => x.Mainteabce.Name.Contains(filter)))
-        .WhereIf(!state.IsNullOrEmpty(), (x => state.Contains(x.State)))
-        .WhereIf(systemTypeId.HasValue, (x => x.Mainteabce.SystemTypeId.HasValue && x.Mainteabce.SystemTypeId.Value == systemTypeId.Value))
-        .WhereIf(deviceInstanceModelId.HasValue, (x => x.Mainteabce.DeviceInstanceModelId.HasValue && x.Mainteabce.DeviceInstanceModelId.Value == deviceInstanceModelId.Value))
-        .WhereIf(organizationUnitId.HasValue, (x => x.Mainteabce.OrganizationUnitId.HasValue && x.Mainteabce.OrganizationUnitId.Value == organizationUnitId.Value)).CountAsync(GetCancellationToken(cancellationToken));
+      return await (await GetQueryableAsync()).WhereIf(!filter.IsNullOrEmpty(), x => x.Mainteabce.Name.Contains(filter))
+        .WhereIf(!state.IsNullOrEmpty(), x => state.Contains(x.State))
+        .WhereIf(systemTypeId.HasValue, x => x.Mainteabce.SystemTypeId.HasValue && x.Mainteabce.SystemTypeId.Value == systemTypeId.Value)
+        .WhereIf(deviceInstanceModelId.HasValue, x => x.Mainteabce.DeviceInstanceModelId.HasValue && x.Mainteabce.DeviceInstanceModelId.Value == deviceInstanceModelId.Value)
+        .WhereIf(organizationUnitId.HasValue, x => x.Mainteabce.OrganizationUnitId.HasValue && x.Mainteabce.OrganizationUnitId.Value == organizationUnitId.Value).CountAsync(GetCancellationToken(cancellationToken));
     }
 
     public async Task<List<DeviceMainteabcePackage>> GetListAsync(
@@ -78,17 +78,17 @@ namespace Jalrinix.DeviceManagement.DeviceMainteabces.Packages
       Guid? deviceInstanceModelId = null,
       string sorting = null,
       int skipCount = 0,
-      int maxResultCount = 2147483647,
+      int maxResultCount = int.MaxValue,
       bool includeDetails = true,
       CancellationToken cancellationToken = default (CancellationToken))
     {
       // Sorting is a dynamic string parsed at runtime; a property name that does not exist fails
       // only when the query runs. With no sorting given, the newest packages come first.
-      return await DeviceMainteabcePackageQueryExtensions.IncludeDetails((await GetQueryableAsync()).WhereIf(!filter.IsNullOrEmpty(), (x => x.Mainteabce.Name.Contains(filter)))
-        .WhereIf(systemTypeId.HasValue, (x => x.Mainteabce.SystemTypeId.HasValue && x.Mainteabce.SystemTypeId.Value == systemTypeId.Value))
-        .WhereIf(deviceInstanceModelId.HasValue, (x => x.Mainteabce.DeviceInstanceModelId.HasValue && x.Mainteabce.DeviceInstanceModelId.Value == deviceInstanceModelId.Value))
-        .WhereIf(organizationUnitId.HasValue, (x => x.Mainteabce.OrganizationUnitId.HasValue && x.Mainteabce.OrganizationUnitId.Value == organizationUnitId.Value))
-        .WhereIf(!state.IsNullOrEmpty(), (x => state.Contains(x.State))).OrderBy(string.IsNullOrWhiteSpace(sorting) ? "CreationTime desc" : sorting).PageBy(skipCount, maxResultCount), includeDetails).ToListAsync(GetCancellationToken(cancellationToken));
+      return await (await GetQueryableAsync()).WhereIf(!filter.IsNullOrEmpty(), x => x.Mainteabce.Name.Contains(filter))
+        .WhereIf(systemTypeId.HasValue, x => x.Mainteabce.SystemTypeId.HasValue && x.Mainteabce.SystemTypeId.Value == systemTypeId.Value)
+        .WhereIf(deviceInstanceModelId.HasValue, x => x.Mainteabce.DeviceInstanceModelId.HasValue && x.Mainteabce.DeviceInstanceModelId.Value == deviceInstanceModelId.Value)
+        .WhereIf(organizationUnitId.HasValue, x => x.Mainteabce.OrganizationUnitId.HasValue && x.Mainteabce.OrganizationUnitId.Value == organizationUnitId.Value)
+        .WhereIf(!state.IsNullOrEmpty(), x => state.Contains(x.State)).OrderBy(string.IsNullOrWhiteSpace(sorting) ? "CreationTime desc" : sorting).PageBy(skipCount, maxResultCount).IncludeDetails(includeDetails).ToListAsync(GetCancellationToken(cancellationToken));
     }
   }
 }
